@@ -1,0 +1,7 @@
+namespace GarreRex.API.DataModels.SignalR;
+
+public enum NotificationType
+{
+    WebRelated,
+    MobileRelated
+}

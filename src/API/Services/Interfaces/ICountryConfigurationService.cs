@@ -1,0 +1,8 @@
+using GarreRex.API.DataModels.Remotes;
+
+namespace GarreRex.API.Services.Interfaces;
+
+public interface ICountryConfigurationService
+{
+    Task<CountryInfoDto> LoadCountryInfo(string countryId);
+}
