@@ -1,6 +1,4 @@
 using DevExpress.Maui.Core;
-using GarreRex.Services.Microsoft;
-using GarreRex.Services.Firebase;
 using GarreRex.Settings;
 using GarreRex.ViewModels.Pages;
 using Plugin.Firebase.CloudMessaging;

@@ -3,6 +3,7 @@ using CommunityToolkit.Maui;
 using DevExpress.Maui;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
 using ZXing.Net.Maui.Controls;
 using GarreRex.API.Services;
 using GarreRex.API.Services.Interfaces;
@@ -14,8 +15,6 @@ using GarreRex.Pages.AdHoc;
 using GarreRex.Pages.ColleaguesLocation;
 using GarreRex.Pages.MainPage;
 using GarreRex.Pages.PlaceMapPage;
-using GarreRex.Services;
-using GarreRex.Services.Contracts;
 using GarreRex.Settings;
 using GarreRex.Utils;
 using GarreRex.ViewModels.Pages;
@@ -24,7 +23,6 @@ using PlaceService = GarreRex.API.Services.Interfaces.PlaceService;
 namespace GarreRex;
 
 using CollectionView = DevExpress.Maui.CollectionView;
-using Controls = DevExpress.Maui.Controls;
 using Editors = DevExpress.Maui.Editors;
 using Scheduler = DevExpress.Maui.Scheduler;
 
@@ -145,7 +143,7 @@ public static class MauiProgram
         // DevExpress control initializers run once before Build so their handlers exist when the
         // first page is created.
         CollectionView.Initializer.Init();
-        Controls.Initializer.Init();
+        DevExpress.Maui.Controls.Initializer.Init();
         Editors.Initializer.Init();
         Scheduler.Initializer.Init();
 

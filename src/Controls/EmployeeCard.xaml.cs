@@ -1,7 +1,5 @@
 using DevExpress.Maui.Core;
 using GarreRex.APP.DataModels.Users;
-using GarreRex.APP.ViewModels;
-using GarreRex.Models.Keycloak;
 
 namespace GarreRex.Controls;
 

@@ -1,11 +1,9 @@
-using GarreRex.Helpers;
 using Microsoft.Maui.LifecycleEvents;
 using Plugin.Firebase.Auth;
 using Plugin.Firebase.Core.Platforms.Android;
 using Plugin.Firebase.CloudMessaging;
 using Plugin.Firebase.Crashlytics;
 using System.Text.RegularExpressions;
-using log = GarreRex.Helpers.Logger;
 
 namespace GarreRex.Extentions;
 
@@ -69,10 +67,10 @@ public static class FirebaseExtetion
 			switch (s)
 			{
 				case "approvals":
-					await AppShell.Current.GoToAsync(nameof(GarreRex.ApprovalPage));
+					await AppShell.Current.GoToAsync(nameof(GarreRex.Pages.ApprovalPage));
 					break;
 				case "requests":
-					await AppShell.Current.GoToAsync(nameof(GarreRex.WhereISitPage));
+					await AppShell.Current.GoToAsync(nameof(GarreRex.Pages.WhereISitPage));
 					break;
 			}
 		};

@@ -164,7 +164,7 @@ public partial class AdHocBookingRepository : ObservableObject
 
 	private PlaceAddressDto _lastOp;
 	/// <summary>
-	/// Sorting by x.Id == locId in descending order puts the last used location first and keeps the
+	/// Sorting by x.LocationId == locId in descending order puts the last used location first and keeps the
 	/// others in their order, because OrderBy is stable.
 	/// </summary>
 	private void setDefaultCountry()
@@ -175,8 +175,8 @@ public partial class AdHocBookingRepository : ObservableObject
 		if (SelectedCountry != null)
 		{
 			var locId = _lastOp.LocationId;
-			SelectedCountry.StraitOffices = SelectedCountry.StraitOffices.OrderByDescending(x => x.Id == locId).ToList();
-			SelectedCountry.StraitParkings = SelectedCountry.StraitParkings.OrderByDescending(x => x.Id == locId).ToList();
+			SelectedCountry.StraitOffices = SelectedCountry.StraitOffices.OrderByDescending(x => x.LocationId == locId).ToList();
+			SelectedCountry.StraitParkings = SelectedCountry.StraitParkings.OrderByDescending(x => x.LocationId == locId).ToList();
 		}
 	}
 
@@ -319,7 +319,7 @@ public partial class AdHocBookingRepository : ObservableObject
 			// end.
 			dtf = dtf.AddMinutes(SplitHourTime);
 		}
-		retLst.Add(new DateTimeRange(dtt.AddSeconds(-1), isEndOfDay: true));
+		retLst.Add(new DateTimeRange(dtt.AddSeconds(-1), midnight: true));
 
 		SplitHours = retLst;
 	}

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using static GarreRex.API.DataModels.Requests.RequestItem;
 
 namespace GarreRex.API.Services;
 

@@ -85,7 +85,7 @@ namespace GarreRex.API.Services
                 // The flag is cleared before the popup, unlike the catches, so a server-side
                 // rejection does not leave the UI loading.
                 RequestsAreLoading = false;
-                if (result.Result == ResultCode.RESULT_NO_ERROR)
+                if (result.Result == API.DataModels.Enums.ResultInfoEnum.SUCCESS)
                 {
                     return true;
                 }

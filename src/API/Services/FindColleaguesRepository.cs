@@ -19,6 +19,11 @@ public partial class FindColleaguesRepository(IAuthenticationService authService
     IMsGraphService graphService, RemoteLocationRepository remoteLocationRepository, AddressesRepository addressesRepository,
     UserAvatarRepository avatarRepository) : ObservableObject
 {
+    /// <summary>
+    /// The DI singleton, for XAML that names it through x:Static.
+    /// </summary>
+    public static FindColleaguesRepository Instance => MauiProgram.GetService<FindColleaguesRepository>()!;
+
     #region Bottom Sheet Booking Reservation Methods
 
     private bool _colleaguesRequestsLoading;

@@ -1,5 +1,3 @@
-using GarreRex.Repositories.Places;
-using GarreRex.Services.Places;
 using Microsoft.Maui.Controls;
 using GarreRex.Controls.Places;
 using GarreRex.API.DataModels.Places.App.Interfaces;

@@ -1,6 +1,3 @@
-using GarreRex.Repositories.Places;
-using GarreRex.Services.Places;
-
 namespace GarreRex.Controls.Places;
 
 /// <summary>

@@ -1,7 +1,9 @@
 using Azure.Core;
 
+using Microsoft.Extensions.Configuration;
 using Microsoft.Graph;
 using Microsoft.Identity.Client;
+using Microsoft.Kiota.Authentication.Azure;
 
 using GarreRex.MsalClient.MSGraph.Interfaces;
 using GarreRex.MsalClient.MSGraph.Models;
@@ -14,11 +16,11 @@ public class MsGraphClientHelper : IMsGraphClientHelper
     private readonly MsGraphApiSettings _msGraphSettings;
     private readonly IPublicClientApplication _publicClientApplication;
 
-    public MsGraphClientHelper()
+    public MsGraphClientHelper(IConfiguration configuration)
     {
 
         _azureAdSetting = new AzureAdSetting { Authority = App.PcaSettings.Authority, ClientId = App.PcaSettings.ClientId, TenantId = App.PcaSettings.TenantId, RedirectUri = PlatformConfig.Instance.RedirectUri,ClientSecret=App.PcaSettings.ClientSecret};
-        _msGraphSettings = new MsGraphApiSettings { Scopes = new List<string> { "openid", "People.Read", "profile", "User.Read", "User.ReadBasic.All" } };
+        _msGraphSettings = new MsGraphApiSettings { Scopes = new List<string> { "openid", "People.Read", "profile", "User.Read", "User.ReadBasic.All" }, BaseUri = configuration["MsGraphApi:BaseUri"] };
         // The redirect URI is built as msal{ClientId}://auth from the client ID, not read from
         // _azureAdSetting.RedirectUri.
         _publicClientApplication = PublicClientApplicationBuilder
@@ -32,8 +34,10 @@ public class MsGraphClientHelper : IMsGraphClientHelper
     public async Task<GraphServiceClient> GetGraphServiceClientAsync()
     {
         // The token is fetched once, when the client is built. Every Graph request made through
-        // this client reuses that same token.
-        return new GraphServiceClient(new MsalTokenCredential(new ValueTask<AccessToken>(new AccessToken(await GetAccessTokenAsync(), DateTimeOffset.MaxValue))),_msGraphSettings.Scopes);
+        // this client reuses that same token. It is sent only to allowed hosts, so the configured
+        // Graph host is the one allowed.
+        var credential = new MsalTokenCredential(new ValueTask<AccessToken>(new AccessToken(await GetAccessTokenAsync(), DateTimeOffset.MaxValue)));
+        return new GraphServiceClient(new AzureIdentityAuthenticationProvider(credential, new[] { new Uri(_msGraphSettings.BaseUri).Host }, scopes: _msGraphSettings.Scopes.ToArray()), _msGraphSettings.BaseUri);
     }
 
     public async Task<string> GetAccessTokenAsync()

@@ -4,9 +4,9 @@ using DevExpress.Maui.Core;
 using DevExpress.Maui.Editors;
 using GarreRex.APP.DataModels.Users;
 using GarreRex.API.DataModels.Requests.App.Interfaces;
-using GarreRex.API.DataModels.Requests.App.Users;
 using GarreRex.API.DataModels.Requests.Enums;
 using GarreRex.API.Services;
+using GarreRex.Controls;
 using GarreRex.Pages.Basic;
 
 namespace GarreRex.Pages.ColleaguesLocation;
@@ -37,6 +37,11 @@ public partial class ColleaguesLocationPage : OrientedContentPage
                 AdHocBottomSheet.Close();                    
             });
         };
+    }
+
+    public ColleaguesLocationPage()
+    {
+        InitializeComponent();
     }
 
     public Command ShowBottomSheetCalendarCommand
@@ -140,5 +145,34 @@ public partial class ColleaguesLocationPage : OrientedContentPage
         // The selection is cleared each time the page appears, so the list starts with no
         // colleague chosen.
         _repository.SelectedColleague = null;
+    }
+
+    private void ColleagueTapped(object? sender, EventArgs e)
+    {
+    }
+
+    /// <summary>
+    /// Returns a new EmployeeCard on each call, so list items never share one.
+    /// </summary>
+    static object LoadEmployeeCardTemplate()
+    {
+        return new EmployeeCard();
+    }
+
+    private static DataTemplate CreateSelectedEmployeeCardTemplate()
+    {
+        // The factory runs once per shown item, so each gets its own selected card.
+        return new DataTemplate(() => new EmployeeCard
+        {IsSelected = true}
+        );
+    }
+
+    /// <summary>
+    /// Builds the view shown for one colleague in the list.
+    /// </summary>
+    internal object LoadDataTemplate()
+    {
+        // A fresh card on every call, so items never share one view.
+        return new EmployeeCard();
     }
 }

@@ -1,4 +1,3 @@
-using GarreRex.API.Models.User;
 using GarreRex.API.Services;
 using GarreRex.Controls.Menu;
 namespace GarreRex.Pages.MainPage;

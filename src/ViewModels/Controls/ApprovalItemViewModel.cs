@@ -6,6 +6,7 @@ using GarreRex.API.DataModels.Requests;
 using GarreRex.API.DataModels.Requests.T;
 using GarreRex.API.Services;
 using GarreRex.APP.DataModels.Users;
+using GarreRex.Pages;
 using GarreRex.ViewModels.Pages;
 
 namespace GarreRex.ViewModels.Controls;

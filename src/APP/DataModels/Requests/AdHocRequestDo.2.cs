@@ -6,23 +6,17 @@ using GarreRex.API.DataModels.Requests.App.Interfaces;
 using GarreRex.API.DataModels.Requests.Enums;
 using GarreRex.API.DataModels.Requests.T;
 using GarreRex.API.Services.Helpers;
-using GarreRex.APP.DataModels.Base;
 using GarreRex.Extentions;
 using GarreRex.Resources;
 using System.Collections.Generic;
 using System.Linq;
-using static GarreRex.API.DataModels.Requests.RequestItem;
 
 namespace GarreRex.APP.DataModels.Requests;
 
 
 
-public class AdHocRequestDo : RequestItemBase 
-{    
-
-   
-   
-  
+public partial class AdHocRequestDo : ARequestItem
+{
 }
 
 public static class AdHocRequestExtensions

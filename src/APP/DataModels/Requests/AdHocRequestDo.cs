@@ -11,7 +11,7 @@ using GarreRex.Extentions;
 
 namespace GarreRex.APP.DataModels.Requests;
 
-public class AdHocRequestDo : ARequestItem, IRequestItem, IRemoteWorkRequest, ICloneable, IObservable<ObservableCollection<AdHocRequestDo>>
+public partial class AdHocRequestDo : ARequestItem, IRequestItem, IRemoteWorkRequest, ICloneable, IObservable<ObservableCollection<AdHocRequestDo>>
 {
     #region Private Attributes
     private readonly List<IObserver<ObservableCollection<AdHocRequestDo>>> _observers = new();

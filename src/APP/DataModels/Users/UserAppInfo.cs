@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using Microsoft.IdentityModel.Tokens;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using GarreRex.API.DataModels.Users;
@@ -85,7 +84,7 @@ public class UserAppInfoItem : EmployeeDto
             var pictureData = _imageSourceTask.Result;
 
             // No data -> no image source
-            if( pictureData.IsNullOrEmpty() )
+            if( pictureData == null || pictureData.Length == 0 )
             {
                 // Null or zero-length data both count as no picture.
                 _hasProfilePicture = false;

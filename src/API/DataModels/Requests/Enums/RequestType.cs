@@ -9,5 +9,6 @@ public enum RequestType
     Office = 1,
     Remote = 2,
     Parking = 3,
-    ParkingVisitor = 4
+    ParkingVisitor = 4,
+    BeforeBooking = 5
 }

@@ -1,0 +1,18 @@
+using GarreRex.API.DataModels.Places.App.Interfaces;
+
+namespace GarreRex.API.DataModels.Places.App
+{
+    /// <summary>
+    /// A free place offered for booking.
+    /// </summary>
+    public class PlaceDo : IPlace
+    {
+        public string PlaceId { get; set; }
+        public string PlaceName { get; set; }
+        public string ZoneName { get; set; }
+        public string FloorName { get; set; }
+        public string LocationName { get; set; }
+        public string LocationAddress { get; set; }
+        public string CountryName { get; set; }
+    }
+}

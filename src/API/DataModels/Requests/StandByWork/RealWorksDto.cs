@@ -1,0 +1,6 @@
+namespace GarreRex.API.DataModels.Requests.StandByWork
+{
+	public class RealWorksDto
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace GarreRex.API.DataModels.Requests.vacations
+{
+	public class VacationLoadDto
+	{
+	}
+}

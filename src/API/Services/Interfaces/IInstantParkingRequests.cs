@@ -1,0 +1,5 @@
+namespace GarreRex.API.Services.Interfaces;
+
+public interface IInstantParkingRequests
+{
+}

@@ -1,0 +1,19 @@
+using System.Globalization;
+using GarreRex.API.DataModels.Requests;
+using GarreRex.API.DataModels.Requests.App.Interfaces;
+
+namespace GarreRex.Controls.Converters;
+
+/// <summary>
+/// True when the group's day (an IGroupingDay) is a weekend day.
+/// </summary>
+public class IsDayTypeWeekend : IValueConverter
+{
+    public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
+        value is IGroupingDay day && day.DayType == RealDayType.Weekend;
+
+    public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+    {
+        throw new NotImplementedException();
+    }
+}

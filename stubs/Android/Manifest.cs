@@ -1,0 +1,10 @@
+// Stand-in for Android.Manifest (Mono.Android): permission names.
+namespace Android;
+
+public static class Manifest
+{
+	public static class Permission
+	{
+		public const string PostNotifications = "android.permission.POST_NOTIFICATIONS";
+	}
+}

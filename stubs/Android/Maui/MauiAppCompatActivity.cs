@@ -1,0 +1,102 @@
+// Stand-in for MAUI's Android activity (Microsoft.Maui.MauiAppCompatActivity, only in MAUI's
+// Android build). OnCreate makes the app's Window, gives the application, window and every page a
+// handler whose MauiContext answers from the app's services (plus the animation manager and the
+// alert presenter), makes the page of the current ShellContent, then raises the registered
+// Android OnCreate lifecycle events. Open alerts are listed in Alerts until answered.
+using Android.App;
+using Android.OS;
+using Microsoft.Maui.Animations;
+using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Internals;
+using Microsoft.Maui.LifecycleEvents;
+
+namespace Microsoft.Maui;
+
+public class MauiAppCompatActivity : Activity
+{
+	const string AlertKey = "Microsoft.Maui.Controls.DisplayAlert";
+
+	readonly List<AlertArguments> alerts = new();
+	IMauiContext? mauiContext;
+
+	/// <summary>The alerts on screen, the newest last; each goes away when its Result is set.</summary>
+	public IReadOnlyList<AlertArguments> Alerts => alerts;
+
+	/// <summary>Raised on the main thread when an alert comes up.</summary>
+	public event Action<AlertArguments>? AlertShown;
+
+	protected override void OnCreate(Bundle? savedInstanceState)
+	{
+		base.OnCreate(savedInstanceState);
+		var app = MauiApplication.Current;
+		mauiContext = new ActivityContext(new ActivityServices(app.Services, this));
+		var window = app.Application.CreateWindow(new ActivationState(mauiContext));
+		window.Handler = new PhoneHandler(mauiContext);
+		if (window is Element element)
+		{
+			element.DescendantAdded += (_, e) => AttachHandler(e.Element);
+			foreach (var descendant in element.GetVisualTreeDescendants())
+				AttachHandler(descendant as Element);
+			if (window.Content is Shell shell)
+			{
+				shell.PropertyChanged += (_, e) =>
+				{
+					if (e.PropertyName is nameof(Shell.CurrentItem) or nameof(Shell.CurrentState))
+						ShowCurrentContent(shell);
+				};
+				ShowCurrentContent(shell);
+			}
+		}
+		window.Created();
+		window.Activated();
+
+		var lifecycle = app.Services.GetService<ILifecycleEventService>();
+		foreach (var onCreate in lifecycle?.GetEventDelegates<AndroidLifecycle.OnCreate>(nameof(AndroidLifecycle.OnCreate)) ?? [])
+			onCreate(this, savedInstanceState);
+	}
+
+	void AttachHandler(Element? element)
+	{
+		if (element is Page page && page.Handler == null)
+			page.Handler = new PhoneHandler(mauiContext!);
+	}
+
+	/// <summary>Shell builds the page of a ShellContent when the platform shows it.</summary>
+	static void ShowCurrentContent(Shell shell)
+	{
+		if (shell.CurrentItem?.CurrentItem?.CurrentItem is IShellContentController content)
+			content.GetOrCreateContent();
+	}
+
+	Task<bool> ShowAlert(Page page, AlertArguments alert)
+	{
+		alerts.Add(alert);
+		alert.Result.Task.ContinueWith(_ => alerts.Remove(alert), TaskContinuationOptions.ExecuteSynchronously);
+		AlertShown?.Invoke(alert);
+		return alert.Result.Task;
+	}
+
+	sealed class ActivityContext(IServiceProvider services) : IMauiContext
+	{
+		public IServiceProvider Services => services;
+
+		public IMauiHandlersFactory Handlers => services.GetRequiredService<IMauiHandlersFactory>();
+	}
+
+	/// <summary>The app's services plus what the platform adds for its window.</summary>
+	sealed class ActivityServices(IServiceProvider app, MauiAppCompatActivity activity) : IKeyedServiceProvider
+	{
+		readonly IAnimationManager animations = new AnimationManager(new LooperTicker(Looper.MainLooper));
+
+		public object? GetService(Type serviceType) =>
+			serviceType == typeof(IAnimationManager) ? animations : app.GetService(serviceType);
+
+		public object? GetKeyedService(Type serviceType, object? serviceKey) =>
+			serviceKey is AlertKey && serviceType == typeof(Func<Page, AlertArguments, Task<bool>>)
+				? (Func<Page, AlertArguments, Task<bool>>)activity.ShowAlert
+				: (app as IKeyedServiceProvider)?.GetKeyedService(serviceType, serviceKey);
+
+		public object GetRequiredKeyedService(Type serviceType, object? serviceKey) =>
+			GetKeyedService(serviceType, serviceKey) ?? throw new InvalidOperationException($"No service for type '{serviceType}' with key '{serviceKey}'.");
+	}
+}

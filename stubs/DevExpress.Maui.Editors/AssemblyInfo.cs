@@ -1,0 +1,4 @@
+// Stand-in for DevExpress.Maui.Editors (not served here): the XAML namespace this assembly answers.
+using Microsoft.Maui.Controls;
+
+[assembly: XmlnsDefinition("http://schemas.devexpress.com/maui", "DevExpress.Maui.Editors")]
