@@ -9,6 +9,7 @@ namespace GarreRex.Markups;
 /// {markup:EnumConverter ConverterType=ApprovalStatusConverter}: an approval status becomes an
 /// icon glyph of the DevExpress icon font (approved Select, waiting or new Clock, the rest Bin).
 /// </summary>
+[AcceptEmptyServiceProvider]
 public class EnumConverter : IMarkupExtension<IValueConverter>, IValueConverter
 {
     public string ConverterType { get; set; }

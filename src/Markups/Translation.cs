@@ -6,6 +6,7 @@ namespace GarreRex.Markups;
 /// Gives the localized text of a resource key, e.g. {markup:Translation Approve}; a key the
 /// resources lack is shown as it is.
 /// </summary>
+[AcceptEmptyServiceProvider]
 [ContentProperty(nameof(Key))]
 public class Translation : IMarkupExtension<string>
 {

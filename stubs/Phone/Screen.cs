@@ -22,7 +22,7 @@ sealed class Screen
 		var lines = new List<string>();
 		var page = CurrentPage(window);
 		var shell = window.Page as Shell;
-		lines.Add($"== {page?.Title ?? shell?.Title} ({page?.GetType().Name}) ==");
+		lines.Add(string.IsNullOrEmpty(page?.Title) ? $"== {page?.GetType().Name} ==" : $"== {page.Title} ({page.GetType().Name}) ==");
 		if (page != null && shell != null && (Shell.GetTitleView(page) ?? Shell.GetTitleView(shell)) is { } titleView)
 			lines.Add("title: " + Join(Walk(titleView)));
 		if (page != null)
@@ -72,7 +72,7 @@ sealed class Screen
 			collections.Push((collection.Owner, new HashSet<object>()));
 			var itemLines = Inner(element);
 			collections.Pop();
-			return [number + Join(itemLines)];
+			return [number + Join(itemLines) + (IsSelected(collection.Owner, context) ? " (selected)" : "")];
 		}
 		if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
 		{
@@ -177,6 +177,10 @@ sealed class Screen
 		targets.Add(target);
 		return $"[{targets.Count}] ";
 	}
+
+	static bool IsSelected(Element owner, object item) =>
+		Equals(owner.GetType().GetProperty("SelectedItem")?.GetValue(owner), item)
+		|| owner.GetType().GetProperty("SelectedItems")?.GetValue(owner) is IList selected && selected.Contains(item);
 
 	static string Header(object tab) => tab.GetType().GetProperty("HeaderText")?.GetValue(tab)?.ToString() ?? "?";
 

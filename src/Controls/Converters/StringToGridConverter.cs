@@ -7,6 +7,7 @@ namespace GarreRex.Controls.Converters;
 /// fits its content and the name fills the rest; without a name the initials take the whole row.
 /// Each call makes new definitions, since a grid cannot share them.
 /// </summary>
+[AcceptEmptyServiceProvider]
 public class StringToGridConverter : IValueConverter, IMarkupExtension<StringToGridConverter>
 {
     public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>

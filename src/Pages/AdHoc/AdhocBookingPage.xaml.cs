@@ -46,6 +46,15 @@ public partial class AdhocBookingPage : ContentPage
             MainThread.BeginInvokeOnMainThread(BottomPart.HideParking);
     }
 
+    /// <summary>
+    /// Reading IsAdHocSaveEnabled refreshes the Save command's can-execute state, so a button holding
+    /// that command would re-read it on every refresh, endlessly; the button runs the command instead.
+    /// </summary>
+    private void SaveButton_Clicked(object? sender, EventArgs e)
+    {
+        _repo.SaveAdHocChangesCommand.Execute(null);
+    }
+
     private void DateButton_Clicked(object? sender, EventArgs e)
     {
         DateBottomSheet.State = BottomSheetState.HalfExpanded;

@@ -2,7 +2,8 @@
 // Android build). OnCreate makes the app's Window, gives the application, window and every page a
 // handler whose MauiContext answers from the app's services (plus the animation manager and the
 // alert presenter), makes the page of the current ShellContent, then raises the registered
-// Android OnCreate lifecycle events. Open alerts are listed in Alerts until answered.
+// Android OnCreate lifecycle events. Open alerts are listed in Alerts until answered. A WebView's
+// URL is loaded as a browser would (with its cookies) and its Navigating/Navigated events raised.
 using Android.App;
 using Android.OS;
 using Microsoft.Maui.Animations;
@@ -34,9 +35,9 @@ public class MauiAppCompatActivity : Activity
 		window.Handler = new PhoneHandler(mauiContext);
 		if (window is Element element)
 		{
-			element.DescendantAdded += (_, e) => AttachHandler(e.Element);
+			element.DescendantAdded += (_, e) => OnElementAdded(e.Element);
 			foreach (var descendant in element.GetVisualTreeDescendants())
-				AttachHandler(descendant as Element);
+				OnElementAdded(descendant as Element);
 			if (window.Content is Shell shell)
 			{
 				shell.PropertyChanged += (_, e) =>
@@ -55,10 +56,47 @@ public class MauiAppCompatActivity : Activity
 			onCreate(this, savedInstanceState);
 	}
 
-	void AttachHandler(Element? element)
+	void OnElementAdded(Element? element)
 	{
 		if (element is Page page && page.Handler == null)
 			page.Handler = new PhoneHandler(mauiContext!);
+		if (element is WebView web)
+		{
+			web.PropertyChanged += (_, e) =>
+			{
+				if (e.PropertyName == nameof(WebView.Source))
+					Load(web);
+			};
+			Load(web);
+		}
+	}
+
+	/// <summary>The browser loads a WebView's URL (with its Cookies) and reports the navigation.</summary>
+	static async void Load(WebView web)
+	{
+		if (web.Source is not UrlWebViewSource { Url: { } url } source)
+			return;
+		var controller = (IWebViewController)web;
+		var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, source, url);
+		controller.SendNavigating(navigating);
+		if (navigating.Cancel)
+			return;
+		var result = WebNavigationResult.Success;
+		if (url != "about:blank")
+		{
+			try
+			{
+				using var client = new HttpClient(new HttpClientHandler { CookieContainer = web.Cookies ?? new() });
+				using var response = await client.GetAsync(url);
+				if (!response.IsSuccessStatusCode)
+					result = WebNavigationResult.Failure;
+			}
+			catch (Exception e) when (e is HttpRequestException or InvalidOperationException or TaskCanceledException)
+			{
+				result = WebNavigationResult.Failure;
+			}
+		}
+		controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, url, result));
 	}
 
 	/// <summary>Shell builds the page of a ShellContent when the platform shows it.</summary>

@@ -9,7 +9,7 @@ using System.Reflection;
 
 namespace Microsoft.Maui;
 
-public abstract class MauiApplication : Android.Content.Context
+public abstract class MauiApplication : Android.Content.Context, IPlatformApplication
 {
 	protected MauiApplication(IntPtr handle, JniHandleOwnership ownership)
 	{
@@ -23,10 +23,11 @@ public abstract class MauiApplication : Android.Content.Context
 
 	protected abstract MauiApp CreateMauiApp();
 
-	/// <summary>The OS creates the application process; runs on the main thread.</summary>
+	/// <summary>The OS creates the application process; runs on the main thread (Looper.MainLooper).</summary>
 	public virtual void OnCreate()
 	{
 		Current = this;
+		IPlatformApplication.Current = this;
 		var looper = Looper.MainLooper;
 		DispatcherProvider.SetCurrent(new LooperDispatcher(looper));
 		SetEssential(typeof(ApplicationModel.AppInfo), new PhoneAppInfo(GetType().Assembly, PackageName));

@@ -120,6 +120,7 @@ sealed class NamedFontSizes : IFontNamedSizeService
 sealed class LooperTicker(Looper looper) : ITicker
 {
 	Timer? timer;
+	int frameQueued;
 
 	public bool IsRunning => timer != null;
 
@@ -132,7 +133,15 @@ sealed class LooperTicker(Looper looper) : ITicker
 	public void Start()
 	{
 		var frame = TimeSpan.FromMilliseconds(1000.0 / MaxFps);
-		timer ??= new Timer(_ => looper.Post(() => Fire()), null, frame, frame);
+		timer ??= new Timer(_ =>
+		{
+			if (Interlocked.Exchange(ref frameQueued, 1) == 0)
+				looper.Post(() =>
+				{
+					frameQueued = 0;
+					Fire();
+				});
+		}, null, frame, frame);
 	}
 
 	public void Stop()
