@@ -64,22 +64,22 @@ public abstract class JobTest
 
 	protected Task<string> Run(string command) => Phone.RunAsync(command);
 
-	/// <summary>The number the screen gives the first line holding <paramref name="text"/>.</summary>
+	/// <summary>The number of the element that shows <paramref name="text"/> (the numbered part of the first line holding it).</summary>
 	protected static int Number(string screen, string text)
 	{
-		var line = screen.Split('\n').FirstOrDefault(l => l.Contains(text) && Regex.IsMatch(l, @"\[\d+\]"))
+		var line = Line(screen, text);
+		var parts = Regex.Matches(line, @"\[(\d+)\]([^\[]*)");
+		return int.Parse((parts.FirstOrDefault(m => m.Groups[2].Value.Contains(text)) ?? parts.Last(m => m.Index < line.IndexOf(text))).Groups[1].Value);
+	}
+
+	/// <summary>The first number on the first line holding <paramref name="text"/>: the row of a list.</summary>
+	protected static int Row(string screen, string text) => int.Parse(Regex.Match(Line(screen, text), @"\[(\d+)\]").Groups[1].Value);
+
+	static string Line(string screen, string text) =>
+		screen.Split('\n').FirstOrDefault(l => l.Contains(text) && Regex.IsMatch(l, @"\[\d+\]"))
 			?? throw new Xunit.Sdk.XunitException($"no numbered \"{text}\" on the screen:\n{screen}");
-		var numbers = Regex.Matches(line, @"\[(\d+)\]([^\[]*)");
-		return int.Parse(numbers.First(m => m.Groups[2].Value.Contains(text) || numbers.Count == 1).Groups[1].Value);
-	}
 
-	/// <summary>Taps the element that shows <paramref name="text"/> on the current screen.</summary>
-	protected async Task<string> Tap(string text) => await Run($"tap {Number(Phone.Show(), text)}");
-
-	/// <summary>Signs in when the app isn't signed in (the menu's tiles need a signed-in user).</summary>
-	protected async Task<string> SignedIn()
-	{
-		var screen = await Run("go MainPage");
-		return screen;
-	}
+	/// <summary>Runs <paramref name="command"/> with the number of the element showing <paramref name="text"/> on the current screen.</summary>
+	protected Task<string> On(string command, string text, string value = "") =>
+		Run($"{command} {Number(Phone.Show(), text)} {value}".TrimEnd());
 }
