@@ -273,15 +273,9 @@ public sealed class PhoneSession
 	/// <summary>A tapped notification: its KEY=VALUE data (a value runs up to the next KEY=) reach the activity as intent extras.</summary>
 	string Notify(string data)
 	{
-		var extras = new List<(string Key, string Value)>();
-		foreach (var word in data.Split(' ', StringSplitOptions.RemoveEmptyEntries))
-		{
-			var equals = word.IndexOf('=');
-			if (equals > 0)
-				extras.Add((word[..equals], word[(equals + 1)..]));
-			else if (extras.Count > 0)
-				extras[^1] = (extras[^1].Key, extras[^1].Value + " " + word);
-		}
+		// KEY=VALUE pairs; a value runs up to the next KEY=, or is quoted with ' (so it may hold = itself).
+		var extras = System.Text.RegularExpressions.Regex.Matches(data, @"(\w+)=(?:'([^']*)'|(\S+(?:\s+(?!\w+=)\S+)*))")
+			.Select(m => (Key: m.Groups[1].Value, Value: m.Groups[2].Success ? m.Groups[2].Value : m.Groups[3].Value)).ToList();
 		if (extras.Count == 0)
 			return "usage: notify KEY=VALUE...";
 		var intent = new Intent();

@@ -796,19 +796,23 @@ public partial class AppDataRepository : ObservableObject
         OnPropertyChanged(nameof(UserName));
         OnPropertyChanged(nameof(IsLoginVisible));
         OnPropertyChanged(nameof(IsLogoutVisible));
+        OnPropertyChanged(nameof(IsUserLoggedIn));
+        OnPropertyChanged(nameof(IsApprovalExecutable));
 
-        // Reading this property is enough to make the user info repository load or refresh its
-        // data.
+        // Reading this property is enough to make the user info repository load its data the first
+        // time; a sign-in refreshes it below.
         _ = _userInfoRepository.UserInfo;
 
-        // Every auth property change refreshes the bindings, but reloading the options and
-        // bookings happens only when IsLoggedIn changes and the user is now logged in.
+        // Every auth property change refreshes the bindings, but reloading the options,
+        // bookings and user info happens only when IsLoggedIn changes and the user is now logged in.
         if (e.PropertyName == nameof(IsLoggedIn))
         {
             if (_authService.IsLoggedIn)
             {
                 initStatusOptions();
                 Task.Run(LoadRequestsForWhereISit_refactor);
+                // The info of whoever was signed in before makes way for this user's.
+                Task.Run(_userInfoRepository.RefreshUserInfo);
             }
         }
     }

@@ -139,6 +139,8 @@ public class UserAppInfoItem : EmployeeDto
 
         DisplayName = userInfo.DisplayName;
         Department = userInfo.Department;
+        JobTitle = userInfo.JobTitle;
+        OfficeLocation = userInfo.OfficeLocation;
         Mail = userInfo.Mail;
         Roles = roles;
         _imageSourceTask = imageSourceTask;
