@@ -42,7 +42,7 @@ sealed class Screen
 	public static Page? CurrentPage(Window window) =>
 		window.Navigation.ModalStack.LastOrDefault() ?? (window.Page as Shell)?.CurrentPage ?? window.Page;
 
-	public static IEnumerable<ShellItem> FlyoutItems(Shell shell) => shell.Items.Where(i => i.FlyoutItemIsVisible);
+	public static IEnumerable<ShellItem> FlyoutItems(Shell shell) => shell.Items.Where(i => i.FlyoutItemIsVisible && i.IsVisible);
 
 	/// <summary>The route the app gave a flyout item (or its content); null when Shell made them all up.</summary>
 	public static string? Route(ShellItem item) =>

@@ -154,6 +154,8 @@ public class AdHocBookingBrokerService
                 return;
             }
 
+            // Accepted: an error left from an earlier refusal no longer holds.
+            itemRequest.ErrorTemp = string.Empty;
 
             if (itemRequest.Id != res.Id && string.IsNullOrEmpty(res.Error))
             {

@@ -220,6 +220,7 @@ public partial class AppDataRepository : ObservableObject
 
     private void initStatusOptions()
     {
+        if (statusOptions.Count > 0) return;
         statusOptions.Add(new StatusDo
         {
             StatusName = Localization.ApproveFilterAll,
@@ -406,13 +407,6 @@ public partial class AppDataRepository : ObservableObject
     #region Approve
     private async Task loadApproval()
     {
-        // The service flag stops a second load from running at the same time; a call made while a
-        // load is running just returns and does not wait for it.
-        if (ApprovalsAreLoading)
-        {
-            return;
-        }
-
         if (!IsLoggedIn)
         {
             await Login();
@@ -767,9 +761,6 @@ public partial class AppDataRepository : ObservableObject
 
         if (_authService.IsLoggedIn)
         {
-            // initStatusOptions is also called here and in Auth_PropertyChanged with no count
-            // check, so a login after a getter has already filled the list adds the four options
-            // again.
             initStatusOptions();
             Task.Run(LoadRequestsForWhereISit_refactor);
         }
