@@ -1,17 +1,11 @@
-using GarreRex.API.DataModels.Places.App.Interfaces;
+using GarreRex.API.DataModels.Places;
 
 namespace GarreRex.API.DataModels.Requests;
 
 /// <summary>
-/// A desk with its zone, floor, location and country, as the check-in page shows it.
+/// A desk with its zone, floor, location and country, as the check-in page shows it; the same
+/// fields as a place's address.
 /// </summary>
-public class OfficeLocation : IPlace
+public class OfficeLocation : PlaceAddressView
 {
-    public string PlaceId { get; set; }
-    public string PlaceName { get; set; }
-    public string ZoneName { get; set; }
-    public string FloorName { get; set; }
-    public string LocationName { get; set; }
-    public string LocationAddress { get; set; }
-    public string CountryName { get; set; }
 }
