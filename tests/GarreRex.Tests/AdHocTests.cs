@@ -249,12 +249,4 @@ public abstract class DayJobTest(PhoneFixture fixture) : JobTest(fixture)
 		return await On("pick", "calendar:", day.ToString("yyyy-MM-dd"));
 	}
 
-	/// <summary>Answers every open alert; the screen after.</summary>
-	protected async Task<string> Answered()
-	{
-		var screen = Phone.Show();
-		for (var i = 0; i < 10 && screen.Contains("!! ALERT"); i++)
-			screen = await Run("answer no");
-		return screen;
-	}
 }

@@ -156,36 +156,17 @@ public class ApprovalTests(PhoneFixture fixture) : DayJobTest(fixture)
 	{
 		try
 		{
-			await Run("go Settings");
-			await On("tap", "Sign out");
-			await Answered();
-			Environment.SetEnvironmentVariable("GARREREX_ACCOUNT", Petr);
-			await On("tap", "Sign in");
-			await Answered();
+			await SignInAs(Petr);
 
 			var main = await Run("go MainPage");
-			Assert.Contains("Petr Dvořák", main.Split('\n').First(l => l.StartsWith("title:")));
+			Assert.Contains("Petr Dvořák", Title(main));
 			Assert.Contains("| Colleagues", main);
 			Assert.DoesNotContain("| Approvals", main);
 			Assert.DoesNotContain("Approvals (ApprovalPage)", main.Split('\n').First(l => l.StartsWith("menu:")));
 		}
 		finally
 		{
-			Environment.SetEnvironmentVariable("GARREREX_ACCOUNT", PhoneFixture.Approver);
-			await Answered();
-			var title = (await Run("go Settings")).Split('\n').First(l => l.StartsWith("title:"));
-			if (!title.Contains("Jan Novák"))
-			{
-				if (title.Contains("Petr Dvořák"))
-				{
-					await On("tap", "Sign out");
-					await Answered();
-				}
-				await On("tap", "Sign in");
-				await Answered();
-			}
-			await Run("go MainPage");
-			await Answered();
+			await SignedInAsJan();
 		}
 	}
 

@@ -82,4 +82,38 @@ public abstract class JobTest
 	/// <summary>Runs <paramref name="command"/> with the number of the element showing <paramref name="text"/> on the current screen.</summary>
 	protected Task<string> On(string command, string text, string value = "") =>
 		Run($"{command} {Number(Phone.Show(), text)} {value}".TrimEnd());
+
+	/// <summary>The shell's title line of a screen.</summary>
+	protected static string Title(string screen) => screen.Split('\n').First(l => l.StartsWith("title:"));
+
+	/// <summary>Answers every open alert; the screen after.</summary>
+	protected async Task<string> Answered()
+	{
+		var screen = Phone.Show();
+		for (var i = 0; i < 10 && screen.Contains("!! ALERT"); i++)
+			screen = await Run("answer no");
+		return screen;
+	}
+
+	/// <summary>Signs out and in again on the settings page as <paramref name="account"/>; the settings page after, no alert open.</summary>
+	protected async Task<string> SignInAs(string account)
+	{
+		await Run("go Settings");
+		await On("tap", "Sign out");
+		await Answered();
+		Environment.SetEnvironmentVariable("GARREREX_ACCOUNT", account);
+		await On("tap", "Sign in");
+		return await Answered();
+	}
+
+	/// <summary>Leaves the app as the next test expects it: signed in as Jan on the main page, no alert open.</summary>
+	protected async Task SignedInAsJan()
+	{
+		Environment.SetEnvironmentVariable("GARREREX_ACCOUNT", PhoneFixture.Approver);
+		await Answered();
+		if (!Title(await Run("go Settings")).Contains("Jan Novák"))
+			await SignInAs(PhoneFixture.Approver);
+		await Run("go MainPage");
+		await Answered();
+	}
 }

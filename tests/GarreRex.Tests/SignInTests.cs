@@ -65,29 +65,4 @@ public class SignInTests(PhoneFixture fixture) : JobTest(fixture)
 			await SignedInAsJan();
 		}
 	}
-
-	static string Title(string screen) => screen.Split('\n').First(l => l.StartsWith("title:"));
-
-	/// <summary>Answers every open alert; the screen after.</summary>
-	async Task<string> Answered()
-	{
-		var screen = Phone.Show();
-		for (var i = 0; i < 10 && screen.Contains("!! ALERT"); i++)
-			screen = await Run("answer no");
-		return screen;
-	}
-
-	/// <summary>Leaves the app as the next test expects it: signed in as Jan, no alert open.</summary>
-	async Task SignedInAsJan()
-	{
-		Environment.SetEnvironmentVariable("GARREREX_ACCOUNT", PhoneFixture.Approver);
-		await Answered();
-		if (!Title(await Run("go Settings")).Contains("Jan Novák"))
-		{
-			await On("tap", "Sign in");
-			await Answered();
-		}
-		await Run("go MainPage");
-		await Answered();
-	}
 }

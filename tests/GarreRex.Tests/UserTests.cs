@@ -64,23 +64,4 @@ public class UserTests(PhoneFixture fixture) : JobTest(fixture)
 		var tabs = screen.Split('\n').First(l => l.Contains("tabs: *Office*"));
 		return tabs[tabs.IndexOf("tabs:")..].Trim();
 	}
-
-	/// <summary>Signs out and in again on the settings page as <paramref name="account"/>; the settings page after, no alert open.</summary>
-	async Task<string> SignInAs(string account)
-	{
-		await Run("go Settings");
-		await On("tap", "Sign out");
-		await Answered();
-		Environment.SetEnvironmentVariable("GARREREX_ACCOUNT", account);
-		await On("tap", "Sign in");
-		return await Answered();
-	}
-
-	async Task<string> Answered()
-	{
-		var screen = Phone.Show();
-		for (var i = 0; i < 10 && screen.Contains("!! ALERT"); i++)
-			screen = await Run("answer no");
-		return screen;
-	}
 }
