@@ -1,7 +1,9 @@
 // Stand-in for the servers the app calls (the replacement server): the booking REST API under /api, the notification
-// API under /notify and the Microsoft Graph calls under /graph/v1.0, in memory, seeded from seed.json, on
-// http://127.0.0.1:5080 unless --urls (or ASPNETCORE_URLS) says otherwise. The caller is the user named by the bearer
-// token (an unsigned JWT); paths match without regard to case.
+// API under /notify, the Microsoft Graph calls under /graph/v1.0 and the web map page under /map/ (a page naming the
+// place, day and colleague, no floor plan), in memory, seeded from seed.json, on http://127.0.0.1:5080 unless --urls
+// (or ASPNETCORE_URLS) says otherwise. The caller is the user named by the bearer token (an unsigned JWT; for the map
+// page the apiToken cookie); paths match without regard to case.
+using System.Net;
 using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Mvc;
 
@@ -32,13 +34,13 @@ public static class BookingServer
 		app.Use(async (c, next) =>
 		{
 			var path = c.Request.Path;
-			bool graph = path.StartsWithSegments("/graph");
-			if (!graph && !path.StartsWithSegments("/api") && !path.StartsWithSegments("/notify")) { await next(); return; }
+			bool graph = path.StartsWithSegments("/graph"), map = path.StartsWithSegments("/map");
+			if (!graph && !map && !path.StartsWithSegments("/api") && !path.StartsWithSegments("/notify")) { await next(); return; }
 			await s.Gate.WaitAsync();
 			try
 			{
 				s.DropExpiredHolds();
-				if (s.Caller(c.Request.Headers.Authorization) is not User me)
+				if (s.Caller(map ? "Bearer " + c.Request.Cookies["apiToken"] : c.Request.Headers.Authorization) is not User me)
 				{
 					c.Response.StatusCode = 401;
 					await c.Response.WriteAsJsonAsync(graph ? GraphError("InvalidAuthenticationToken", "No known user in the access token.") : new { message = "No known user in the access token" });
@@ -78,6 +80,10 @@ public static class BookingServer
 
 		app.MapPost("/notify/UserDevice/saveUserDevice", (HttpContext c, DeviceIn b) => s.SaveDevice(Me(c), b));
 
+		app.MapGet("/map/", (string? placeId, string? date, string? colEmail) => s.FindPlace(placeId) is Place p
+			? Results.Content(Html(s.MapTitle(p, WallClock.TryParse(date), s.FindUser(colEmail))), "text/html; charset=utf-8")
+			: Results.Content(Html($"Place {placeId} not found"), "text/html; charset=utf-8", statusCode: 404));
+
 		var graphApi = app.MapGroup("/graph/v1.0");
 		graphApi.MapGet("/me/people", (HttpContext c) => new { value = s.People(Me(c)).Select(GraphUser).ToList() });
 		graphApi.MapGet("/users", (HttpContext c) =>
@@ -105,6 +111,9 @@ public static class BookingServer
 
 	static string? Filter(HttpContext c) =>
 		(c.Request.Query.TryGetValue("$filter", out var f) ? f.ToString() : c.Request.Query["filter"].ToString()).Trim();
+
+	static string Html(string text) =>
+		$"<!DOCTYPE html><html><head><title>{WebUtility.HtmlEncode(text)}</title></head><body><p>{WebUtility.HtmlEncode(text)}</p></body></html>";
 
 	static object GraphError(string code, string message) => new { error = new { code, message } };
 

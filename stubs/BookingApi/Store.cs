@@ -145,6 +145,15 @@ public class Store
 		};
 	}
 
+	/// <summary>What the map page shows: the place's name, floor and address, the day and the colleague who sits there.</summary>
+	public string MapTitle(Place p, DateTime? day, User? colleague)
+	{
+		var f = FloorOf(p);
+		var l = Locations.First(x => x.Id == f.LocationId);
+		return $"Map of {p.Name}, floor {f.Name}, {l.Name}, {l.Address}" + (day is DateTime d ? $" on {d:yyyy-MM-dd}" : "")
+			+ (colleague != null ? $", colleague {colleague.DisplayName}" : "");
+	}
+
 	public List<object> PlaceAddresses(string? filter)
 	{
 		var test = ODataFilter.Parse(filter);

@@ -116,7 +116,8 @@ sealed class Screen
 			case WebView web:
 				var cookies = web.Source is UrlWebViewSource { Url: { } url } && web.Cookies != null && Uri.TryCreate(url, UriKind.Absolute, out var uri)
 					? string.Join(", ", web.Cookies.GetCookies(uri).Select(c => c.Name)) : "";
-				return [$"web: {(web.Source as UrlWebViewSource)?.Url ?? (web.Source is HtmlWebViewSource ? "(html)" : "")}" + (cookies.Length > 0 ? $" (cookies: {cookies})" : "")];
+				return [$"web: {(web.Source as UrlWebViewSource)?.Url ?? (web.Source is HtmlWebViewSource ? "(html)" : "")}" + (cookies.Length > 0 ? $" (cookies: {cookies})" : "")
+					+ (Microsoft.Maui.MauiAppCompatActivity.Loaded(web) is string loaded ? $" [{loaded}]" : "")];
 			case ActivityIndicator indicator:
 				return [indicator.IsRunning ? "(loading)" : ""];
 			case SwipeView swipe:

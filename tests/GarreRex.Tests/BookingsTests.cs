@@ -61,7 +61,8 @@ public class BookingsTests(PhoneFixture fixture) : JobTest(fixture)
 		{
 			Assert.Contains("== Place map (PlaceMapPage) ==", screen);
 			Assert.Contains($"web: http://127.0.0.1:5080/map/?ver=1.1&placeId=CZ-PRG-F1-{place}&date={DateTime.Today.AddDays(day):yyyy-MM-dd}%20{time}Z&colEmail=&colId="
-				+ " (cookies: apiToken, idToken, email, userId, lang, graphToken)", screen);
+				+ " (cookies: apiToken, idToken, email, userId, lang, graphToken)"
+				+ $" [title: Map of {place}, floor 1, Praha Pankrác, Na Pankráci 1, 140 00 Praha 4 on {DateTime.Today.AddDays(day):yyyy-MM-dd}]", screen);
 		}
 		finally
 		{

@@ -3,7 +3,11 @@
 // handler whose MauiContext answers from the app's services (plus the animation manager and the
 // alert presenter), makes the page of the current ShellContent, then raises the registered
 // Android OnCreate lifecycle events. Open alerts are listed in Alerts until answered. A WebView's
-// URL is loaded as a browser would (with its cookies) and its Navigating/Navigated events raised.
+// URL is loaded as a browser would (with its cookies) and its Navigating/Navigated events raised;
+// Loaded tells the loaded page's title, or that loading failed and its status.
+using System.Net;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using Android.App;
 using Android.OS;
 using Microsoft.Maui.Animations;
@@ -17,11 +21,15 @@ public class MauiAppCompatActivity : Activity
 {
 	const string AlertKey = "Microsoft.Maui.Controls.DisplayAlert";
 
+	static readonly ConditionalWeakTable<WebView, string> loaded = new();
 	readonly List<AlertArguments> alerts = new();
 	IMauiContext? mauiContext;
 
 	/// <summary>The alerts on screen, the newest last; each goes away when its Result is set.</summary>
 	public IReadOnlyList<AlertArguments> Alerts => alerts;
+
+	/// <summary>What the WebView loaded last: "title: ..." of the page, or "failed: ..." with the status.</summary>
+	public static string? Loaded(WebView web) => loaded.TryGetValue(web, out var text) ? text : null;
 
 	/// <summary>Raised on the main thread when an alert comes up.</summary>
 	public event Action<AlertArguments>? AlertShown;
@@ -82,19 +90,27 @@ public class MauiAppCompatActivity : Activity
 		if (navigating.Cancel)
 			return;
 		var result = WebNavigationResult.Success;
+		loaded.Remove(web);
 		if (url != "about:blank")
 		{
+			string text;
 			try
 			{
 				using var client = new HttpClient(new HttpClientHandler { CookieContainer = web.Cookies ?? new() });
 				using var response = await client.GetAsync(url);
 				if (!response.IsSuccessStatusCode)
 					result = WebNavigationResult.Failure;
+				text = response.IsSuccessStatusCode
+					? "title: " + WebUtility.HtmlDecode(Regex.Match(await response.Content.ReadAsStringAsync(), "<title>(.*?)</title>", RegexOptions.Singleline | RegexOptions.IgnoreCase).Groups[1].Value)
+					: $"failed: {(int)response.StatusCode} {response.ReasonPhrase}";
 			}
 			catch (Exception e) when (e is HttpRequestException or InvalidOperationException or TaskCanceledException)
 			{
 				result = WebNavigationResult.Failure;
+				text = "failed: " + e.Message;
 			}
+			if (web.Source == source)
+				loaded.AddOrUpdate(web, text);
 		}
 		controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, url, result));
 	}
