@@ -130,13 +130,14 @@ public class Store
 	public Place? FindPlace(string? id) => Places.FirstOrDefault(p => p.Id.Equals(id, Ci));
 	Zone ZoneOf(Place p) => Zones.First(z => z.Id == p.ZoneId);
 	Floor FloorOf(Place p) => Floors.First(f => f.Id == ZoneOf(p).FloorId);
+	Location LocationOf(Floor f) => Locations.First(l => l.Id == f.LocationId);
 	bool IsParking(Place p) => ZoneOf(p).ZoneTypeId.EndsWith("_PARKING");
 
 	public object View(Place p)
 	{
 		var z = ZoneOf(p);
 		var f = FloorOf(p);
-		var l = Locations.First(x => x.Id == f.LocationId);
+		var l = LocationOf(f);
 		var c = Countries.First(x => x.Id == l.CountryId);
 		return new
 		{
@@ -149,7 +150,7 @@ public class Store
 	public string MapTitle(Place p, DateTime? day, User? colleague)
 	{
 		var f = FloorOf(p);
-		var l = Locations.First(x => x.Id == f.LocationId);
+		var l = LocationOf(f);
 		return $"Map of {p.Name}, floor {f.Name}, {l.Name}, {l.Address}" + (day is DateTime d ? $" on {d:yyyy-MM-dd}" : "")
 			+ (colleague != null ? $", colleague {colleague.DisplayName}" : "");
 	}
@@ -260,7 +261,7 @@ public class Store
 		Place? op = FindPlace(d.PlaceId), ep = FindPlace(d.ParkingPlaceId);
 		var of = op is null ? Floors.First(f => f.FloorTypeId == "FLOOR_TYPE_OFFICE") : FloorOf(op);
 		var pf = ep is null ? Floors.First(f => f.FloorTypeId == "FLOOR_TYPE_PARKING") : FloorOf(ep);
-		var loc = Locations.First(l => l.Id == of.LocationId);
+		var loc = LocationOf(of);
 		return new
 		{
 			officePlanning = new { countryId = loc.CountryId, locationId = loc.Id, floorId = of.Id, placeId = op?.Id },

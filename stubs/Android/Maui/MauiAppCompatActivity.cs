@@ -98,11 +98,13 @@ public class MauiAppCompatActivity : Activity
 			{
 				using var client = new HttpClient(new HttpClientHandler { CookieContainer = web.Cookies ?? new() });
 				using var response = await client.GetAsync(url);
-				if (!response.IsSuccessStatusCode)
+				if (response.IsSuccessStatusCode)
+					text = "title: " + WebUtility.HtmlDecode(Regex.Match(await response.Content.ReadAsStringAsync(), "<title>(.*?)</title>", RegexOptions.Singleline | RegexOptions.IgnoreCase).Groups[1].Value);
+				else
+				{
 					result = WebNavigationResult.Failure;
-				text = response.IsSuccessStatusCode
-					? "title: " + WebUtility.HtmlDecode(Regex.Match(await response.Content.ReadAsStringAsync(), "<title>(.*?)</title>", RegexOptions.Singleline | RegexOptions.IgnoreCase).Groups[1].Value)
-					: $"failed: {(int)response.StatusCode} {response.ReasonPhrase}";
+					text = $"failed: {(int)response.StatusCode} {response.ReasonPhrase}";
+				}
 			}
 			catch (Exception e) when (e is HttpRequestException or InvalidOperationException or TaskCanceledException)
 			{
