@@ -70,6 +70,8 @@ public class AdHocTests(PhoneFixture fixture) : DayJobTest(fixture)
 	{
 		var day = await FreeDay(20, 24);
 		await Day(day);
+		// The empty day's placeholder row takes no selection, so the request added next is selected and can be undone.
+		await On("tap", "No booking");
 		await On("pick", "tabs:", "Office");
 		await On("tap", "D002 | Open space A");
 		await On("tap", "<datapie.png>");

@@ -72,9 +72,9 @@ public class AdHocBookingBrokerService
         if (_isProcessing)
             return;
 
+        _isProcessing = true;
         _ = Task.Run(async () =>
         {
-            _isProcessing = true;
             await _updateListLocker.WaitAsync();
             try
             {
@@ -83,6 +83,11 @@ public class AdHocBookingBrokerService
                 {
                     await processUpdateTemp();
                 }
+            }
+            catch (Exception exception)
+            {
+                // The requests stay queued for the next pass; the failure is logged, not lost.
+                _loggRepo.LogError("(broker) Update pass failed", exception);
             }
             finally
             {
@@ -97,6 +102,11 @@ public class AdHocBookingBrokerService
                 {
                     await processReleaseUpdateTemp();
                 }
+            }
+            catch (Exception exception)
+            {
+                // The requests stay queued for the next pass; the failure is logged, not lost.
+                _loggRepo.LogError("(broker) Release pass failed", exception);
             }
             finally
             {
@@ -203,7 +213,7 @@ public class AdHocBookingBrokerService
         List<UpdateAdHocRequest> allRequests;
         List<UpdateAdHocRequest> newRequests;
 
-
+        lock (_allUpdateRequests)
         {
             // Snapshots let the loops below remove from and add to the live lists while iterating.
             allRequests = _allUpdateRequests.ToList();
@@ -217,46 +227,50 @@ public class AdHocBookingBrokerService
         }
 
         _updateTempIsRunning = true;
-
-        _loggRepo.LogInfo($"(broker) Update Temp Request Queue: {newRequests.Count} 1st time + {allRequests.Count} recheck");
-
-        // Only requests unchanged for more than two timer periods (2 × 500 = 1000 ms) are sent.
-        // AddUpdateRequest resets Time on every edit, so rapid edits are sent once.
-        foreach (UpdateAdHocRequest item in newRequests.Where(r => DateTime.Now - r.Time > TimeSpan.FromMilliseconds(_timerPeriod * 2)))
+        try
         {
-            try
+            _loggRepo.LogInfo($"(broker) Update Temp Request Queue: {newRequests.Count} 1st time + {allRequests.Count} recheck");
+
+            // Only requests unchanged for more than two timer periods (2 × 500 = 1000 ms) are sent.
+            // AddUpdateRequest resets Time on every edit, so rapid edits are sent once.
+            foreach (UpdateAdHocRequest item in newRequests.Where(r => DateTime.Now - r.Time > TimeSpan.FromMilliseconds(_timerPeriod * 2)))
             {
-                await processUpdateTemp(item);
-                // The request moves to the recheck list only after it was sent without a
-                // CommunicationException.
-                _newUpdateRequests.Remove(item);
-                _allUpdateRequests.Add(item);
-                _loggRepo.LogInfo("(broker) Item Temp Update " + item.Request.Id + " removed from update queue", "",
-                    item.Request.Id, "", LoggingDataType.Info);
+                try
+                {
+                    await processUpdateTemp(item);
+                    // The request moves to the recheck list only after it was sent without a
+                    // CommunicationException.
+                    _newUpdateRequests.Remove(item);
+                    lock (_allUpdateRequests) _allUpdateRequests.Add(item);
+                    _loggRepo.LogInfo("(broker) Item Temp Update " + item.Request.Id + " removed from update queue", "",
+                        item.Request.Id, "", LoggingDataType.Info);
+                }
+                catch (CommunicationException)
+                {
+                    // leave this uncleared and try next time       
+                }
             }
-            catch (CommunicationException)
+
+            // This uses the snapshot taken before the first loop, so items moved there at this pass
+            // are not rechecked until the next run.
+            foreach (UpdateAdHocRequest item in allRequests.Where(r =>
+                         DateTime.Now - r.Time >
+                         TimeSpan.FromMilliseconds(_timerPeriod * 2)))
             {
-                // leave this uncleared and try next time       
+                try
+                {
+                    await processUpdateTemp(item);
+                }
+                catch (CommunicationException)
+                {
+                    // leave this uncleared and try next time       
+                }
             }
         }
-
-        // This uses the snapshot taken before the first loop, so items moved there at this pass
-        // are not rechecked until the next run.
-        foreach (UpdateAdHocRequest item in allRequests.Where(r =>
-                     DateTime.Now - r.Time >
-                     TimeSpan.FromMilliseconds(_timerPeriod * 2)))
+        finally
         {
-            try
-            {
-                await processUpdateTemp(item);
-            }
-            catch (CommunicationException)
-            {
-                // leave this uncleared and try next time       
-            }
+            _updateTempIsRunning = false;
         }
-
-        _updateTempIsRunning = false;
     }
 
 
@@ -271,7 +285,9 @@ public class AdHocBookingBrokerService
         }
         // Release is postponed while any unsent request still carries one of these Ids, so a
         // record is not freed before its replacement is sent.
-        var newIds = _newUpdateRequests.Select(a => a.Request.Id);
+        await _updateListLocker.WaitAsync();
+        var newIds = _newUpdateRequests.Select(a => a.Request.Id).ToList();
+        _updateListLocker.Release();
         var itemToRealease = _updateRequestsToRelease.Where(r => newIds.Contains(r.Request.Id)).ToList();
 
         if (itemToRealease.Any())
@@ -330,8 +346,9 @@ public class AdHocBookingBrokerService
 
                     // The old version leaves the recheck list. The new version is added back there
                     // once it has been sent.
-                    _allUpdateRequests.RemoveAll(r =>
-                        r.Request.Id == item.Id && r.Request.DateFrom == item.DateFrom && r.Request.PlaceId == item.PlaceId);
+                    lock (_allUpdateRequests)
+                        _allUpdateRequests.RemoveAll(r =>
+                            r.Request.Id == item.Id && r.Request.DateFrom == item.DateFrom && r.Request.PlaceId == item.PlaceId);
                 }
                 finally
                 {
@@ -385,8 +402,9 @@ public class AdHocBookingBrokerService
             }
 
             // A request queued for release is no longer rechecked against the server.
-            _allUpdateRequests.RemoveAll(r =>
-                r.Request.Id == item.Id && r.Request.DateFrom == item.DateFrom && r.Request.PlaceId == item.PlaceId);
+            lock (_allUpdateRequests)
+                _allUpdateRequests.RemoveAll(r =>
+                    r.Request.Id == item.Id && r.Request.DateFrom == item.DateFrom && r.Request.PlaceId == item.PlaceId);
         }
         finally
         {

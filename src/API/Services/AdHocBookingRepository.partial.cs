@@ -224,9 +224,7 @@ public partial class AdHocBookingRepository : ObservableObject
 				_ = Task.Run(async () =>
 				{
 					CurrentAdHocFreeOfficesLoading = true;
-					// The inner task is not awaited, so the loading flag drops back to false right
-					// away, before parking places arrive.
-					_ = Task.Run(() => loadAdHocFreeParkingPositions(SelectedAdHocDate.Value, "ZONE_TYPE_EMPLOYEE_PARKING"));
+					await loadAdHocFreeParkingPositions(SelectedAdHocDate.Value, "ZONE_TYPE_EMPLOYEE_PARKING");
 					CurrentAdHocFreeOfficesLoading = false;
 				});
 			}
@@ -936,7 +934,7 @@ public partial class AdHocBookingRepository : ObservableObject
 	{
 		get
 		{
-			var b1 = SelectedAdHocAvailableOffice != null;
+			var b1 = SelectedAdHocAvailableOffice != null && _currentAdHocRequests != null;
 			var b2 = _currentAdHocRequests?.Any(r => (r.RequestType == RequestType.Office || r.RequestType == RequestType.Remote) && r.IsWholeDayRequest) == true;
 			return b1 && !b2;
 		}
@@ -963,8 +961,6 @@ public partial class AdHocBookingRepository : ObservableObject
 		req.DateTo = DateTimeHelper.SwitchToUtc(prop.Item2);
 		req.UpdatePlace(SelectedAdHocAvailableOffice);
 
-		// The add goes through the public getter, so if the list has not loaded yet the request
-		// lands in a throwaway empty collection.
 		CurrentAdHocRequests.Add(req);
 
 		removeNonRequestsItems();
@@ -1019,7 +1015,7 @@ public partial class AdHocBookingRepository : ObservableObject
 	{
 		get
 		{
-			var b1 = SelectedAdHocAvailableParking != null;
+			var b1 = SelectedAdHocAvailableParking != null && _currentAdHocRequests != null;
 			var b2 = _currentAdHocRequests?.Any(r => r.RequestType == RequestType.Parking && r.IsWholeDayRequest) == true;
 			return b1 && !b2;
 		}
@@ -1108,7 +1104,7 @@ public partial class AdHocBookingRepository : ObservableObject
 		if (SelectedAdHocDate == null || IsAddNewRemotePartialDayBookingEnabled == false) return;
 
 		var prop = DateTimeHelper.ProposeGapForNewPartialDayRequest(DisplayCurrentAdHocRequests
-			.Where(r => r.RequestType is RequestType.Parking or RequestType.Office).ToList(), SelectedAdHocDate.Value);
+			.Where(r => r.RequestType is RequestType.Parking or RequestType.Office or RequestType.Remote).ToList(), SelectedAdHocDate.Value);
 
 		if (prop == null) return;
 
@@ -1437,7 +1433,7 @@ public partial class AdHocBookingRepository : ObservableObject
 
 				return;
 			}
-			else if (_selectedAdHocRequest != null && _selectedAdHocRequest.RequestType == RequestType.None)
+			else if (value != null && value.RequestType == RequestType.None)
 			{
 				_ = Task.Run(() =>
 				{

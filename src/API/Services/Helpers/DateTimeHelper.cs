@@ -61,7 +61,7 @@ namespace GarreRex.API.Services.Helpers
             // In case the last request ends at or before 22 o'clock, suggest a period 
             // that starts after the last request
             //*********************************
-            if (lastRequestTermDateTo.Hour <= 22)
+            if (lastRequestTermDateTo <= lastRequestTermDateTo.Date.AddHours(22))
             {
                 // Late in the day use only 1 hour time window
                 if (lastRequestTermDateTo.Hour > 17)

@@ -17,7 +17,7 @@ namespace GarreRex.API.DataModels.Requests.App.Interfaces
 		#region " Override "
 		public override int GetHashCode()
 		{
-			return this.Date.GetHashCode();
+			return this.Date.Date.GetHashCode();
 		}
 
 		public override bool Equals([NotNullWhen(true)] object? obj)
@@ -27,7 +27,7 @@ namespace GarreRex.API.DataModels.Requests.App.Interfaces
 				return false;
 			}
 
-			return Date.Date.Equals(((GroupingDay)obj).Date);
+			return Date.Date.Equals(((GroupingDay)obj).Date.Date);
 		}
 
 		public override string ToString()
@@ -50,7 +50,7 @@ namespace GarreRex.API.DataModels.Requests.App.Interfaces
 			}
 
 			var other = (GroupingDay)obj;
-			var otherDate = other.Date;
+			var otherDate = other.Date.Date;
 
 			if (this.Date.Date < otherDate)
 			{
