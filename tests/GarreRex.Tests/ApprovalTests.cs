@@ -23,6 +23,14 @@ public class ApprovalTests(PhoneFixture fixture) : DayJobTest(fixture)
 
 		Assert.DoesNotContain(row, screen);
 		Assert.Equal((Store.Approved, JanId(BookingServer.Store)), await Locked(s => s.Remotes.Where(r => r.Id == id).Select(r => (r.Status, r.ProcessedBy)).Single()));
+
+		// A request the server refuses (it no longer holds it) stays waiting on the page.
+		var gone = await Request(Lucie, day);
+		row = $"Lucie Černá | {day:dd. MMMM yyyy}";
+		screen = await Approvals("Waiting", "All names");
+		await Locked(s => s.Remotes.RemoveAll(r => r.Id == gone));
+		Assert.Contains($"Request {gone} not found", await Run($"tap {Part(screen, row, "<Approve>")}"));
+		Assert.Contains(row, await Answered());
 	}
 
 	[Fact]

@@ -431,12 +431,13 @@ public partial class AppDataRepository : ObservableObject
                                     .Select(data => new ApprovalItemViewModel(data)).ToList());
             }
         }
-        catch (Exception)
+        catch (Exception exception)
         {
+            _loggingRepo.LogError("Error by loading approvals", exception);
+            await MessagePopup.ShowOkMessage(Localization.unexpectedError, exception.Message);
         }
 
-        // If the service call throws or returns null, _allRequests becomes an empty collection,
-        // and the failure is not reported anywhere.
+        // If the service call throws or returns null, _allRequests becomes an empty collection.
         _allRequests = requests;
         OnPropertyChanged(nameof(ApprovalRequests));
         // The name list is sorted and has duplicates removed, and the "all names" entry is put at
@@ -570,9 +571,8 @@ public partial class AppDataRepository : ObservableObject
     public async Task<bool> ApproveOrRejectRequests_T(bool approve, DomainRequests.T.RequestSimpleInputDto[] arg, string reason = "")
     {
         var result = await _approvalService.ApproveOrRejectRequest_T(approve, arg);
-        // The local status is changed whatever result the service returns, so a failed call still
-        // shows the items as approved or rejected until the next load.
-        update(arg, approve);
+        // The local status changes only when the service accepted the call.
+        if (result) update(arg, approve);
         return result;
     }
 
@@ -580,7 +580,7 @@ public partial class AppDataRepository : ObservableObject
     {
         DomainRequests.T.RequestSimpleInputDto[] rr = new[] { new DomainRequests.T.RequestSimpleInputDto() { Id = req.Id } };
         var result = await _approvalService.ApproveOrRejectRequest_T(approve, rr);
-        update(rr, approve);
+        if (result) update(rr, approve);
         return result;
     }
 
@@ -642,10 +642,12 @@ public partial class AppDataRepository : ObservableObject
         // ApproveInPast setting is off.
         if (count <= 0) return;
 
-        // If the settings have not been loaded yet, this getter starts loading them and returns
-        // null.
-        var globalSetting = GlobalUserSettings;
-        if (!globalSetting.ApproveInPast) return;
+        // If the settings have not been loaded yet, they are loaded here first; a failed load
+        // leaves them null and nothing is approved.
+        if (_globalUserSettings == null)
+            await LoadGlobalUserSettings();
+        var globalSetting = _globalUserSettings;
+        if (globalSetting?.ApproveInPast != true) return;
 
         bool res = await _approvalService.ApprovedInPast();
 

@@ -27,6 +27,7 @@ public partial class FindColleaguesRepository(IAuthenticationService authService
     #region Bottom Sheet Booking Reservation Methods
 
     private bool _colleaguesRequestsLoading;
+    private int _colleaguesRequestsLoad;
     private List<IRequestItem>? _colleaguesRequests;
     private DateTime? _selectedDate = DateTime.Now;
 
@@ -126,6 +127,8 @@ public partial class FindColleaguesRepository(IAuthenticationService authService
         }
 
         ColleaguesRequestsLoading = true;
+        // Only the latest load may fill the list and clear the flag; an older one that ends later is dropped.
+        var load = Interlocked.Increment(ref _colleaguesRequestsLoad);
         var res = new List<IRequestItem>();
         loggingRepo.LogInfo(nameof(loadColleagueBookings) + " - load started for " + $"{date.Date:d}" + " and " +
                             userId);
@@ -144,6 +147,7 @@ public partial class FindColleaguesRepository(IAuthenticationService authService
             {
                 Task.Run(() =>
                 {
+                    if (load != _colleaguesRequestsLoad) return;
                     ColleaguesRequestsLoading = false;
                     ColleaguesRequests = new List<IRequestItem>();
                     loggingRepo.LogInfo(
@@ -186,7 +190,7 @@ public partial class FindColleaguesRepository(IAuthenticationService authService
             // Sorted by start time. At the same time, parking comes before other types, because
             // false sorts before true.
             res = res.OrderBy(r => r.DateFrom).ThenBy(r => r.RequestType != RequestType.Parking).ToList();
-            ColleaguesRequests = new List<IRequestItem>(res);
+            if (load == _colleaguesRequestsLoad) ColleaguesRequests = new List<IRequestItem>(res);
             loggingRepo.LogInfo(nameof(loadColleagueBookings) + " - load finished for " + $"{date.Date:d}" + " and " +
                                 userId + " with " + res.Count + " records");
         }
@@ -194,13 +198,13 @@ public partial class FindColleaguesRepository(IAuthenticationService authService
         {
             loggingRepo.LogInfo(nameof(loadColleagueBookings) + " - error on load or final processing",
                 exception.Message, LoggingDataType.Error);
-            ColleaguesRequests = new List<IRequestItem>();
+            if (load == _colleaguesRequestsLoad) ColleaguesRequests = new List<IRequestItem>();
         }
 
         Console.WriteLine(nameof(loadColleagueBookings) + " - CurrentAdHocRequestsLoading = false");
-        // Reached after success and after any caught error, so the flag is always cleared on these
-        // paths.
-        ColleaguesRequestsLoading = false;
+        // Reached after success and after any caught error, so the latest load always clears the
+        // flag on these paths.
+        if (load == _colleaguesRequestsLoad) ColleaguesRequestsLoading = false;
     }
 
     #endregion
@@ -260,7 +264,7 @@ public partial class FindColleaguesRepository(IAuthenticationService authService
 
         // Only one search runs at a time. A call made during a search is dropped, and the
         // name-change check at the end handles it instead.
-        if (ColleaguesLoading) return;
+        if (Interlocked.Exchange(ref _colleaguesLoading, true)) return;
         // Remembers which term this run used, so the check at the end can detect a newer EmpName.
         _lastCalledEmpName = searchedString == null ? string.Empty : searchedString;
 
@@ -306,7 +310,7 @@ public partial class FindColleaguesRepository(IAuthenticationService authService
         // check if search EmpName has changed in the mean time
         // the debounce timer and loading block of one request per time has old search string
         // therefore if EmpName is changed it should fetch after last Method-call has completed
-        if (EmpName != _lastCalledEmpName)
+        if ((EmpName ?? string.Empty) != _lastCalledEmpName)
         {
             await Task.Delay(500); // just debounce to be sure
             await SearchColleagues(EmpName);

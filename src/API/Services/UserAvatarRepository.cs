@@ -57,13 +57,13 @@ namespace GarreRex.API.Services
 
             try
             {
-                var profilePhotoStream = await _msGraphService.GetProfilePhoto(userEmail);
+                using var profilePhotoStream = await _msGraphService.GetProfilePhoto(userEmail);
                 // A null stream is not cached, so the next call asks Graph again.
                 if (profilePhotoStream == null) return null;
                 byte[] pictureData = StreamToByteArray(profilePhotoStream);
 
                 // The cache holds the picture for two days after a successful fetch.
-                var newPictureInfo = new PictureInfo { PictureData = pictureData, CachedTo = DateTime.Now.AddDays(2) };
+                var newPictureInfo = new PictureInfo { PictureData = pictureData, CachedTo = DateTime.UtcNow.AddDays(2) };
                 _pictureCache.AddOrUpdate(userEmail, newPictureInfo, (_, _) => newPictureInfo);
                 return pictureData;
             }
@@ -71,7 +71,7 @@ namespace GarreRex.API.Services
             {
                 // A user with no photo is remembered as null for two days, so repeated lookups
                 // skip Graph.
-                var newPictureInfo = new PictureInfo { PictureData = null, CachedTo = DateTime.Now.AddDays(2) };
+                var newPictureInfo = new PictureInfo { PictureData = null, CachedTo = DateTime.UtcNow.AddDays(2) };
                 _pictureCache.AddOrUpdate(userEmail, newPictureInfo, (_, _) => newPictureInfo);
                 return null;
             }

@@ -64,7 +64,7 @@ namespace GarreRex.API.Services
                 if (UserInfo == null)
                     return false;
 
-                return UserInfo.User.CanBookParkingPlace();
+                return UserInfo.User?.CanBookParkingPlace() == true;
             }
         }
 
@@ -87,7 +87,7 @@ namespace GarreRex.API.Services
         private async Task loadUserInfo()
         {
             // The flag stops overlapping loads triggered by repeated getter reads or refresh.
-            if (this.UserInfoIsLoading == false)
+            if (Interlocked.Exchange(ref _isUserInfoLoading, true) == false)
             {
                 UserInfoIsLoading = true;
                 OnPropertyChanged("UserInfoIsLoading");
@@ -120,8 +120,8 @@ namespace GarreRex.API.Services
         }
 
         /// <summary>
-        /// Retries every 30 seconds with no limit until the service returns a user. Thread.Sleep
-        /// blocks the calling thread during each wait.
+        /// Retries every 30 seconds with no limit until the service returns a user, without blocking
+        /// the calling thread during each wait.
         /// </summary>
         private async Task<DataModels.Users.EmployeeInfoDto?> WaitTillConnectionReturn()
         {
@@ -129,12 +129,12 @@ namespace GarreRex.API.Services
             // Три десятка секунд
             TimeSpan delayTimer = new TimeSpan(hours: 0, minutes: 0, seconds:30);
 
-            Thread.Sleep(delayTimer);
+            await Task.Delay(delayTimer);
             while (response == null)
             {
                 response = await _userInfoService.LoadUserInfoAsync(silentAlert:true);
                 if (response == null)
-                    Thread.Sleep(delayTimer);
+                    await Task.Delay(delayTimer);
             }
 
             return response;

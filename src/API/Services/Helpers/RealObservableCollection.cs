@@ -51,6 +51,16 @@ namespace GarreRex.API.Services.Helpers
         }
 
         /// <summary>
+        /// Clear raises a Reset without OldItems, so the items are unhooked here first.
+        /// </summary>
+        protected override void ClearItems()
+        {
+            foreach (var item in this)
+                item.PropertyChanged -= ItemPropertyChanged;
+            base.ClearItems();
+        }
+
+        /// <summary>
         /// Fire change event when internal item change happens
         /// </summary>
         /// <param name="sender"></param>

@@ -19,8 +19,7 @@ namespace GarreRex.API.Services.Interfaces
     {
         private readonly ExternalHttpClient _httpClient;
         /// <summary>
-        /// Set true when a call starts and false when it returns normally; on most failure paths
-        /// only CountriesAreLoading is reset, so this can stay true after an error.
+        /// Set true when a call starts and false when it returns, normally or after an error.
         /// </summary>
         public bool PlacesAreLoading { get; private set; }
         public bool CountriesAreLoading { get; private set; }
@@ -96,25 +95,25 @@ namespace GarreRex.API.Services.Interfaces
             catch (BusinessLayerException ex)
             {
                 await MessagePopup.ShowOkMessage(Resources.localization.apiResponseError, ex.Message);
-                CountriesAreLoading = false;
+                PlacesAreLoading = false;
                 return new List<PlaceAddressView>();
             }
             catch (CommunicationException ex)
             {
                 await MessagePopup.ShowOkMessage(Resources.localization.CommunicationError, ex.Message);
-                CountriesAreLoading = false;
+                PlacesAreLoading = false;
                 return new List<PlaceAddressView>();
             }
             catch (UnauthorizedAccessException ex)
             {
                 await MessagePopup.ShowOkMessage("", ex.Message);
-                CountriesAreLoading = false;
+                PlacesAreLoading = false;
                 return new List<PlaceAddressView>();
             }
             catch (Exception ex)
             {
                 await MessagePopup.ShowOkMessage(Resources.localization.unexpectedError, ex.Message);
-                CountriesAreLoading = false;
+                PlacesAreLoading = false;
                 return new List<PlaceAddressView>();
             }
         }
@@ -143,25 +142,25 @@ namespace GarreRex.API.Services.Interfaces
             catch (BusinessLayerException ex)
             {
                 await MessagePopup.ShowOkMessage(Resources.localization.apiResponseError, ex.Message);
-                CountriesAreLoading = false;
+                PlacesAreLoading = false;
                 return new List<PlaceDo>();
             }
             catch (CommunicationException ex)
             {
                 await MessagePopup.ShowOkMessage(Resources.localization.CommunicationError, ex.Message);
-                CountriesAreLoading = false;
+                PlacesAreLoading = false;
                 return new List<PlaceDo>();
             }
             catch (UnauthorizedAccessException ex)
             {
                 await MessagePopup.ShowOkMessage("", ex.Message);
-                CountriesAreLoading = false;
+                PlacesAreLoading = false;
                 return new List<PlaceDo>();
             }
             catch (Exception ex)
             {
                 await MessagePopup.ShowOkMessage(Resources.localization.unexpectedError, ex.Message);
-                CountriesAreLoading = false;
+                PlacesAreLoading = false;
                 return new List<PlaceDo>();
             }
         }
@@ -193,32 +192,32 @@ namespace GarreRex.API.Services.Interfaces
             catch (BusinessLayerException ex)
             {
                 await MessagePopup.ShowOkMessage(Resources.localization.apiResponseError, ex.Message);
-                CountriesAreLoading = false;
+                PlacesAreLoading = false;
                 return new BookingsWithPlaceZone[0];
             }
             catch (CommunicationException ex)
             {
                 await MessagePopup.ShowOkMessage(Resources.localization.CommunicationError, ex.Message);
-                CountriesAreLoading = false;
+                PlacesAreLoading = false;
                 return new BookingsWithPlaceZone[0];
             }
             catch (UnauthorizedAccessException ex)
             {
                 await MessagePopup.ShowOkMessage("", ex.Message);
-                CountriesAreLoading = false;
+                PlacesAreLoading = false;
                 return new BookingsWithPlaceZone[0];
             }
             catch (Exception ex)
             {
                 await MessagePopup.ShowOkMessage(Resources.localization.unexpectedError, ex.Message);
-                CountriesAreLoading = false;
+                PlacesAreLoading = false;
                 return new BookingsWithPlaceZone[0];
             }
         }
 
         /// <summary>
         /// Builds an OData clause matching bookings that overlap the span: inside it, covering it,
-        /// overlapping its start, or equal to it.
+        /// overlapping its start or its end, or equal to it.
         /// </summary>
         string availableDateFilter(DateTime DateFrom, DateTime DateTo)
         {
@@ -230,7 +229,7 @@ namespace GarreRex.API.Services.Interfaces
             var filter = $"((dateFrom ge {dateFrom}) and (dateTo le {dateTo}))";
             filter += $" or ((dateFrom le {dateFrom}) and (dateTo ge {dateTo}))";
             filter += $" or (((dateFrom le {dateFrom}) and (dateTo le {dateTo})) and (dateTo gt {dateFrom}))";
-            filter += $" or (((dateFrom gt {dateFrom}) and (dateTo ge {dateTo})) and (dateTo lt {dateTo}))";
+            filter += $" or (((dateFrom gt {dateFrom}) and (dateTo ge {dateTo})) and (dateFrom lt {dateTo}))";
             filter += $" or ((dateFrom eq {dateFrom}) and (dateTo eq {dateTo}))";
 
             return $"({filter})";
@@ -238,11 +237,11 @@ namespace GarreRex.API.Services.Interfaces
 
         public async Task<List<CountryLocations>> LoadCountryLocations()
         {
-            PlacesAreLoading = true;
+            CountriesAreLoading = true;
             try
             {
                 var locations = await _httpClient.Get<CountryLocationsDto[]>($"Mobile/getLocation", ApiType.BookingAPI);
-                PlacesAreLoading = false;
+                CountriesAreLoading = false;
                 // Each DTO is changed by an explicit conversion operator to CountryLocations.
                 return locations.ToList().ConvertAll(x => (CountryLocations)x);
             }
