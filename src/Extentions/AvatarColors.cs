@@ -48,10 +48,10 @@ namespace GarreRex.Extentions
             // colour. The sum can wrap past int range without an error.
             foreach (var i in name)
                 hash = (i + ((hash << 5) - hash));
-            var tone = hash % 360;
+            var tone = Math.Abs(hash % 360);
 
-            // For example, name "A" gives hash 65, tone 65 and hue 0.065.
-            return Color.FromHsla(tone * 0.001, 0.5, 0.6, 1);
+            // For example, name "A" gives hash 65, tone 65 and hue 65 / 360.
+            return Color.FromHsla(tone / 360.0, 0.5, 0.6, 1);
         }
     }
 }

@@ -14,15 +14,19 @@ public static class FirebaseExtetion
 	public static MauiAppBuilder RegisterFirebaseServices(this MauiAppBuilder builder)
 	{
 		// Firebase is initialised when the Android activity is created, so the native SDK is only
-		// ready after that event, not when this method returns.
+		// ready after that event, not when this method returns; Crashlytics and messaging are set
+		// up there, once.
 		builder.ConfigureLifecycleEvents(events => {
 			events.AddAndroid(android => android.OnCreate((activity, _) =>
-				CrossFirebase.Initialize(activity)));
+			{
+				CrossFirebase.Initialize(activity);
+				if (FireBaseRegistred) return;
+				CrossFirebaseCrashlytics.Current.SetCrashlyticsCollectionEnabled(false);
+				FireBaseRegistred = true;
+				SetNotificationHandler();
+			}));
 		});
 
-		CrossFirebaseCrashlytics.Current.SetCrashlyticsCollectionEnabled(false);
-		FireBaseRegistred = true;
-		SetNotificationHandler();
 		builder.Services.AddSingleton<IFirebaseAuth>(_ => CrossFirebaseAuth.Current);
 		return builder;
 	}

@@ -214,7 +214,7 @@ public class ExternalHttpClient
             throw new CommunicationException($"{Resources.localization.connectionStatus}: {_connectivity.NetworkAccess}");
         }            
         Uri url = addBasePathToUri(uri, API);
-        HttpClient client = init(url);
+        using HttpClient client = init(url);
         try
         {
 
@@ -402,13 +402,13 @@ public class ExternalHttpClient
                 {
                     /// jediný validní return if null detection parametru return
                     T res;
-                    // For an OData envelope, the value array is cut out from the first '[' up to,
-                    // but not including, the final character, e.g.
-                    // {"@odata.context":"x","value":[1,2]} becomes [1,2].
+                    // For an OData envelope, the value array is taken out, e.g.
+                    // {"@odata.context":"x","value":[1,2]} becomes [1,2]; a single entity is read whole.
                     if (action.Contains("@odata.context"))
                     {
-                        var rem = action.IndexOf('[');
-                        action = action.Remove(action.Length - 1).Substring(rem);
+                        using var envelope = JsonDocument.Parse(action);
+                        if (envelope.RootElement.TryGetProperty("value", out var value) && value.ValueKind == JsonValueKind.Array)
+                            action = value.GetRawText();
                     }
                     
                     res = JsonSerializer.Deserialize<T>(action, _jsonSerializerOptions);
@@ -425,8 +425,8 @@ public class ExternalHttpClient
                 }
                 catch (Exception ex)
                 {
-                    //check if response is list, but T is not array and produce ArgumentException
-                    if (action.Length > 0 && action[0] == '[' && !typeof(Array).IsAssignableFrom(typeof(T)))
+                    //check if response is list, but T is not array or list and produce ArgumentException
+                    if (action.Length > 0 && action[0] == '[' && !typeof(System.Collections.IEnumerable).IsAssignableFrom(typeof(T)))
                     {
                         throw new ArgumentException("T isn't array");
                     }

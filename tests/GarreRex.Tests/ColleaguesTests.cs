@@ -26,7 +26,7 @@ public class ColleaguesTests(PhoneFixture fixture) : DayJobTest(fixture)
 		{
 			var lucie = await Locked(s => s.FindUser("lucie.cerna@garrerex.example")!.Id);
 			Assert.Contains("== Place map (PlaceMapPage) ==", map);
-			Assert.Contains($"placeId=CZ-PRG-F1-D003&date={DateTime.Today:yyyy-MM-dd}%2008:00:00Z&colEmail=lucie.cerna@garrerex.example&colId={lucie} ", map);
+			Assert.Contains($"placeId=CZ-PRG-F1-D003&date={DateTime.Today:yyyy-MM-dd}%2008:00:00Z&colEmail=lucie.cerna%40garrerex.example&colId={lucie} ", map);
 			Assert.Contains($"[title: Map of D003, floor 1, Praha Pankrác, Na Pankráci 1, 140 00 Praha 4 on {DateTime.Today:yyyy-MM-dd}, colleague Lucie Černá]", map);
 		}
 		finally

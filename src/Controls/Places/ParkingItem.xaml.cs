@@ -13,7 +13,7 @@ public partial class ParkingItem : ContentView
     /// Both colours default to transparent, so no border shows until a host sets them.
     /// </summary>
     public static readonly BindableProperty BorderSelectedStrokeColorProperty = BindableProperty.Create(nameof(BorderSelectedStrokeColor), typeof(Color), typeof(Color), Colors.Transparent, BindingMode.TwoWay);
-    public static readonly BindableProperty BorderBackgroundColorProperty = BindableProperty.Create(nameof(BorderBackgroundColor), typeof(Color), typeof(Color), Colors.Transparent, BindingMode.TwoWay);
+    public static readonly BindableProperty BorderBackgroundColorProperty = BindableProperty.Create(nameof(BorderBackgroundColor), typeof(Color), typeof(Color), Colors.Transparent, BindingMode.TwoWay, propertyChanged: (b, _, _) => ((ParkingItem)b).OnPropertyChanged(nameof(BorderStrokeColor)));
 
     private bool _showAsSelected = false;
 

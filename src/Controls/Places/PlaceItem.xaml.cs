@@ -9,7 +9,7 @@ public partial class PlaceItem : ContentView
     /// Colours default to transparent; with both left unset, selection shows no visible border.
     /// </summary>
     public static readonly BindableProperty BorderSelectedStrokeColorProperty = BindableProperty.Create(nameof(BorderSelectedStrokeColor), typeof(Color), typeof(Color), Colors.Transparent, BindingMode.TwoWay);
-    public static readonly BindableProperty BorderBackgroundColorProperty = BindableProperty.Create(nameof(BorderBackgroundColor), typeof(Color), typeof(Color), Colors.Transparent, BindingMode.TwoWay);
+    public static readonly BindableProperty BorderBackgroundColorProperty = BindableProperty.Create(nameof(BorderBackgroundColor), typeof(Color), typeof(Color), Colors.Transparent, BindingMode.TwoWay, propertyChanged: (b, _, _) => ((PlaceItem)b).OnPropertyChanged(nameof(BorderStrokeColor)));
 
     private bool _showAsSelected = false;
 

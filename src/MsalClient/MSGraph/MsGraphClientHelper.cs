@@ -59,6 +59,7 @@ public class MsGraphClientHelper : IMsGraphClientHelper
             // the caller.
             var authResult = await _publicClientApplication
                 .AcquireTokenInteractive(_msGraphSettings.Scopes)
+                .WithParentActivityOrWindow(PlatformConfig.Instance.ParentWindow)
                 .WithUseEmbeddedWebView(true)
                 .ExecuteAsync();
             return authResult.AccessToken;

@@ -97,7 +97,7 @@ public partial class PlaceMapPage : OrientedContentPage
 		if (cc == null) return;
 		// The "u" format writes a space between date and time, as in "yyyy-MM-dd HH:mm:ssZ". That
 		// is why spaces are replaced with %20 before the URL is used.
-		var url = $"{_webAppSettings.BaseUri}?ver=1.1&placeId={PlaceId}&date={Date.ToUniversalTime():u}&colEmail={ColEmail}&colId={ColId}";
+		var url = $"{_webAppSettings.BaseUri}?ver=1.1&placeId={PlaceId}&date={Date.ToUniversalTime():u}&colEmail={Uri.EscapeDataString(ColEmail ?? "")}&colId={Uri.EscapeDataString(ColId ?? "")}";
 		
 		_loggingRepo.LogInfo("Navigating to", url, "", "", LoggingDataType.Info);
 		
@@ -127,7 +127,7 @@ public partial class PlaceMapPage : OrientedContentPage
 		{
 			// First we try to acquire the silent token to the API
 
-			var authResult = await PCAWrapper.Instance.AcquireTokenSilentAsync(PCAWrapper.Scopes).ConfigureAwait(false);
+			var authResult = await PCAWrapper.Instance.AcquireTokenSilentAsync(PCAWrapper.Scopes);
 
 			accessToken = authResult?.AccessToken;
 			idToken = authResult?.IdToken;
@@ -249,9 +249,8 @@ public partial class PlaceMapPage : OrientedContentPage
 		Browser.IsVisible = false;
 		_isNavigating = false;
 
-		// tryNavigate runs off the UI thread, so it changes Browser only inside
-		// MainThread.BeginInvokeOnMainThread.
-		Task.Run(tryNavigate);
+		// tryNavigate runs on the UI thread, so its navigation and popups do too.
+		tryNavigate();
 	}
 
 	private bool _isNavigating = false;

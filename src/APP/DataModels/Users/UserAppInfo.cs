@@ -22,7 +22,7 @@ public class UserAppInfo
 /// Small information about the current user.
 /// This class is optimized to display the user on Smart Phone views.
 /// </summary>
-public class UserAppInfoItem : EmployeeDto
+public class UserAppInfoItem : EmployeeDto, INotifyPropertyChanged
 {
     /// <summary>
     /// Null when the instance is built without a loader; the picture getter then reports no
@@ -33,8 +33,8 @@ public class UserAppInfoItem : EmployeeDto
     /// <summary>
     /// Flag, if this instance has a profile picture include.
     /// 
-    /// Accessing "ImageSourcePropertyProfilePicture" will wait, to get the Picture from the MS-Graph Service.
-    /// Please check this setting here BEFORE aacessing "ImageSourcePropertyProfilePicture"
+    /// Accessing "ImageSourcePropertyProfilePicture" does not wait for the Picture from the MS-Graph Service;
+    /// it raises the change once the picture is there.
     /// </summary>
     private bool _hasProfilePicture = true;
 
@@ -60,8 +60,8 @@ public class UserAppInfoItem : EmployeeDto
     public ImageSource ImageSourcePropertyProfilePicture
     {
         // Loads lazily on first access. The flag starts true, so the first call attempts the load.
-        // Reading Result blocks the caller until the loader task completes. Afterwards the cached
-        // source or null is returned without waiting again.
+        // While the loader task runs, null is returned and the change is raised when it completes.
+        // Afterwards the cached source or null is returned.
         get
         {
             // Check flag at first
@@ -80,8 +80,14 @@ public class UserAppInfoItem : EmployeeDto
                 return null;
             }
 
-            // Get image data from the async service
-            var pictureData = _imageSourceTask.Result;
+            if( !_imageSourceTask.IsCompleted )
+            {
+                _imageSourceTask.ContinueWith( _ => OnPropertyChanged( nameof(ImageSourcePropertyProfilePicture) ) );
+                return null;
+            }
+
+            // Get image data from the async service; a failed load counts as no data.
+            var pictureData = _imageSourceTask.IsCompletedSuccessfully ? _imageSourceTask.Result : null;
 
             // No data -> no image source
             if( pictureData == null || pictureData.Length == 0 )
@@ -96,14 +102,14 @@ public class UserAppInfoItem : EmployeeDto
             _imageSource = ImageSource.FromStream( () => new MemoryStream(pictureData) );
             _hasProfilePicture = true;
             OnPropertyChanged( nameof(HasProfilePicture) );
-            OnPropertyChanged( nameof(_imageSource) );
+            OnPropertyChanged( nameof(ImageSourcePropertyProfilePicture) );
             return _imageSource;
         }
     }
 
     public bool HasProfilePicture
     {
-        // Reading this property triggers the picture load and can block until the loader finishes.
+        // Reading this property triggers the picture load; it stays true while the loader runs.
         get
         {
             // ups, we have to load the picture to get a clue, if the user has a valid profile picture
