@@ -122,6 +122,8 @@ public class AdHocTests(PhoneFixture fixture) : DayJobTest(fixture)
 		await On("pick", "Selection", "Times");
 		await On("pick", "To:", "16:00");
 		await On("pick", "From:", "12:00");
+		// The hold follows the new times once the broker has sent them; Send is judged after that.
+		await Eventually(s => s.Holds.Any(h => h.UserId == JanId(s) && h.PlaceId == "CZ-PRG-F1-D003" && h.From == day.AddHours(12)));
 		var touching = await SendEnabled();
 		Assert.Contains("12:00-16:00 | Office", touching);
 		Assert.DoesNotContain("Requests at the same time", touching);
