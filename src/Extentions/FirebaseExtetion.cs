@@ -64,11 +64,9 @@ public static class FirebaseExtetion
 				ExctractUrlFromNotifyBody(notifyobj);
 			}
 
-			string s = string.Empty;
-			s = getUrl(notifyobj);
 			// Only "approvals" and "requests" navigate; any other value, including empty, does
 			// nothing.
-			switch (s)
+			switch (getUrl(notifyobj))
 			{
 				case "approvals":
 					await AppShell.Current.GoToAsync(nameof(GarreRex.Pages.ApprovalPage));

@@ -75,17 +75,17 @@ public static class RequestItemExtention
 	public static String ToInfoRow2(this IPlace place)
 	{
 		string returnItem = string.Empty;
-		var empty1 = String.IsNullOrEmpty(place.CountryName);
-		var empty2 = String.IsNullOrEmpty(place.LocationName);
-		if(!empty1 && !empty2)
+		var countryEmpty = String.IsNullOrEmpty(place.CountryName);
+		var locationEmpty = String.IsNullOrEmpty(place.LocationName);
+		if(!countryEmpty && !locationEmpty)
 		{
 			returnItem = place.LocationName + ", " + place.CountryName;
 		}
-		else if (!empty1 && empty2)
+		else if (!countryEmpty && locationEmpty)
 		{
 			returnItem = place.CountryName;
 		}
-		else if (empty1 && !empty2)
+		else if (countryEmpty && !locationEmpty)
 		{
 			returnItem = place.LocationName;
 		}

@@ -50,9 +50,7 @@ public static class DateUtil
     {
         // DateFrom and DateTo must both be set, because reading Value on an empty nullable throws
         // InvalidOperationException.
-        var from = req.DateFrom.Value;
-        var to = req.DateTo.Value;
-        return ReqTime(from,to);
+        return ReqTime(req.DateFrom.Value, req.DateTo.Value);
     }
     
     

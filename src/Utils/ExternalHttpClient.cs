@@ -387,11 +387,11 @@ public class ExternalHttpClient
     {
         if (response.IsSuccessStatusCode)
         {
-            string action = await response.Content.ReadAsStringAsync();
+            string responseStr = await response.Content.ReadAsStringAsync();
 
             // A successful response whose body is literally "null" gives default(T) rather than an
             // error.
-            if (action == null || action == "null")
+            if (responseStr == null || responseStr == "null")
             {
                 ///return null very important for DMD
                 return default(T);
@@ -404,14 +404,14 @@ public class ExternalHttpClient
                     T res;
                     // For an OData envelope, the value array is taken out, e.g.
                     // {"@odata.context":"x","value":[1,2]} becomes [1,2]; a single entity is read whole.
-                    if (action.Contains("@odata.context"))
+                    if (responseStr.Contains("@odata.context"))
                     {
-                        using var envelope = JsonDocument.Parse(action);
+                        using var envelope = JsonDocument.Parse(responseStr);
                         if (envelope.RootElement.TryGetProperty("value", out var value) && value.ValueKind == JsonValueKind.Array)
-                            action = value.GetRawText();
+                            responseStr = value.GetRawText();
                     }
                     
-                    res = JsonSerializer.Deserialize<T>(action, _jsonSerializerOptions);
+                    res = JsonSerializer.Deserialize<T>(responseStr, _jsonSerializerOptions);
                     // A body that deserializes to null is treated as unreadable, except for the
                     // literal "null" handled above.
                     if (res != null)
@@ -426,7 +426,7 @@ public class ExternalHttpClient
                 catch (Exception ex)
                 {
                     //check if response is list, but T is not array or list and produce ArgumentException
-                    if (action.Length > 0 && action[0] == '[' && !typeof(System.Collections.IEnumerable).IsAssignableFrom(typeof(T)))
+                    if (responseStr.Length > 0 && responseStr[0] == '[' && !typeof(System.Collections.IEnumerable).IsAssignableFrom(typeof(T)))
                     {
                         throw new ArgumentException("T isn't array");
                     }

@@ -15,8 +15,7 @@ public class HttpsClientHandlerService
     /// </summary>
     public HttpMessageHandler GetPlatformMessageHandler()
     {
-        var handler = new AndroidMessageHandler();
-        return handler;
+        return new AndroidMessageHandler();
 
     }
 }

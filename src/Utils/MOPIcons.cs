@@ -11,8 +11,7 @@ public static class MOPIcons
     {
         get
         {
-            char unicode = '\uE901';
-            return unicode;
+            return '\uE901';
         }
     }
     
@@ -20,8 +19,7 @@ public static class MOPIcons
     {
         get
         {
-            char unicode = '\uE900';
-            return unicode;
+            return '\uE900';
         }
     }
     
@@ -29,8 +27,7 @@ public static class MOPIcons
     {
         get
         {
-            char unicode = '\uE911';
-            return unicode;
+            return '\uE911';
         }
     }
 
