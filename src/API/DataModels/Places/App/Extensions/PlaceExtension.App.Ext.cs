@@ -17,8 +17,7 @@ namespace GarreRex.API.DataModels.Places.App.Extensions
         /// </summary>
         public static PlaceDo ToPlaceDo( this IPlace inPlace ) 
         {
-            // Create PlaceDo
-            var placeDo = new PlaceDo()
+            return new PlaceDo()
             {
                 CountryName = inPlace.CountryName,
                 FloorName = inPlace.FloorName,
@@ -28,14 +27,11 @@ namespace GarreRex.API.DataModels.Places.App.Extensions
                 PlaceName = inPlace.PlaceName,
                 ZoneName = inPlace.ZoneName,
             };
-
-            return placeDo;
         }
 
         public static PlaceAddressView ToPlaceAddressView( this IPlace inPlace ) { 
             
-            // Create PlaceAddressView
-            var placeAddressView = new PlaceAddressView()
+            return new PlaceAddressView()
             {
                 CountryName = inPlace.CountryName,
                 FloorName = inPlace.FloorName,
@@ -45,8 +41,6 @@ namespace GarreRex.API.DataModels.Places.App.Extensions
                 PlaceName = inPlace.PlaceName,
                 ZoneName = inPlace.ZoneName,
             };
-
-            return placeAddressView;
         }
 
     }

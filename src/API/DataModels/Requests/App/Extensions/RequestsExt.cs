@@ -47,7 +47,7 @@ namespace GarreRex.API.DataModels.Requests.App.Extensions
 
 		public static string ToHeaderRow(this IRequestItem book)
 		{
-			string row1 = string.Empty;
+			string headerRow = string.Empty;
 
 			if (book is null)
 			{
@@ -56,14 +56,14 @@ namespace GarreRex.API.DataModels.Requests.App.Extensions
 
 			if (book.DateFrom.TimeOfDay == minTime && book.DateTo.TimeOfDay == maxTime)
 			{
-				row1 = localization.wholeday;
+				headerRow = localization.wholeday;
 			}
 			else
 			{
 				var from = book.DateFrom.TimeOfDay.ToString(@"%h\:mm");
 				var to = book.DateTo.TimeOfDay.ToString(@"%h\:mm");
 
-				row1 = $"{from}-{to}";
+				headerRow = $"{from}-{to}";
 			}
 
 			if (book.RequestType == RequestType.Parking)
@@ -71,10 +71,10 @@ namespace GarreRex.API.DataModels.Requests.App.Extensions
 				// Only an AdHocRequestDo carries a plate here. Any other parking item shows "n/a".
 				var parking = book as AdHocRequestDo;
 
-				row1 += $"    {(string.IsNullOrEmpty(parking?.LicencePlate) ? "n/a" : parking?.LicencePlate)}";
+				headerRow += $"    {(string.IsNullOrEmpty(parking?.LicencePlate) ? "n/a" : parking?.LicencePlate)}";
 			}
 
-			return row1;
+			return headerRow;
 		}
 
 
