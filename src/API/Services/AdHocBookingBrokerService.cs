@@ -23,8 +23,7 @@ public class AdHocBookingBrokerService
         {
             // Only first-time requests count here; the recheck and release lists do not make the
             // queue non-empty.
-            var any = _newUpdateRequests.Any();
-            return !any;
+            return !_newUpdateRequests.Any();
         }
     }
 
@@ -78,8 +77,7 @@ public class AdHocBookingBrokerService
             await _updateListLocker.WaitAsync();
             try
             {
-                var isAny = _newUpdateRequests.Any();
-                if (isAny)
+                if (_newUpdateRequests.Any())
                 {
                     await processUpdateTemp();
                 }
@@ -97,8 +95,7 @@ public class AdHocBookingBrokerService
             await _updateReleaseListLocker.WaitAsync();
             try
             {
-                var isAny = _updateRequestsToRelease.Any();
-                if (isAny)
+                if (_updateRequestsToRelease.Any())
                 {
                     await processReleaseUpdateTemp();
                 }
@@ -303,8 +300,7 @@ public class AdHocBookingBrokerService
 
         // Entries without an Id, and Remote and BeforeBooking requests, have no temporary record
         // to free, so they are left out of the server call.
-        var temporaryIDsToBeRelease = _updateRequestsToRelease.Where(r => r.Request.RequestType != RequestType.Remote && r.Request.RequestType != RequestType.BeforeBooking && !String.IsNullOrEmpty(r.Request.Id) ).Select(r => r.Request.Id);
-        ids = temporaryIDsToBeRelease.ToList();
+        ids = _updateRequestsToRelease.Where(r => r.Request.RequestType != RequestType.Remote && r.Request.RequestType != RequestType.BeforeBooking && !String.IsNullOrEmpty(r.Request.Id) ).Select(r => r.Request.Id).ToList();
 
         await _tempBookingService.ReleaseUpdateTempRequest(ids);
 

@@ -863,7 +863,7 @@ public partial class AdHocBookingRepository : ObservableObject
 			// flag is cleared there and the later reset below is skipped.
 			if (result.Count == 0)
 			{
-				var t = Task.Run(() =>
+				_ = Task.Run(() =>
 				{
 					CurrentAdHocRequestsLoading = false;
 					CurrentAdHocRequests = new RealObservableCollection<IRequestItem>();
@@ -934,9 +934,9 @@ public partial class AdHocBookingRepository : ObservableObject
 	{
 		get
 		{
-			var b1 = SelectedAdHocAvailableOffice != null && _currentAdHocRequests != null;
-			var b2 = _currentAdHocRequests?.Any(r => (r.RequestType == RequestType.Office || r.RequestType == RequestType.Remote) && r.IsWholeDayRequest) == true;
-			return b1 && !b2;
+			var officeSelected = SelectedAdHocAvailableOffice != null && _currentAdHocRequests != null;
+			var wholeDayBooked = _currentAdHocRequests?.Any(r => (r.RequestType == RequestType.Office || r.RequestType == RequestType.Remote) && r.IsWholeDayRequest) == true;
+			return officeSelected && !wholeDayBooked;
 		}
 	}
 
@@ -982,9 +982,9 @@ public partial class AdHocBookingRepository : ObservableObject
 		{
 			if (_currentAdHocRequests == null) return false;
 
-			var b1 = SelectedAdHocAvailableOffice != null;
-			var b2 = CurrentAdHocRequests.Any(r => r.RequestType == RequestType.Office || r.RequestType == RequestType.Remote);
-			return b1 && !b2;
+			var officeSelected = SelectedAdHocAvailableOffice != null;
+			var officeOrRemoteBooked = CurrentAdHocRequests.Any(r => r.RequestType == RequestType.Office || r.RequestType == RequestType.Remote);
+			return officeSelected && !officeOrRemoteBooked;
 
 		}
 	}
@@ -1015,9 +1015,9 @@ public partial class AdHocBookingRepository : ObservableObject
 	{
 		get
 		{
-			var b1 = SelectedAdHocAvailableParking != null && _currentAdHocRequests != null;
-			var b2 = _currentAdHocRequests?.Any(r => r.RequestType == RequestType.Parking && r.IsWholeDayRequest) == true;
-			return b1 && !b2;
+			var parkingSelected = SelectedAdHocAvailableParking != null && _currentAdHocRequests != null;
+			var wholeDayParkingBooked = _currentAdHocRequests?.Any(r => r.RequestType == RequestType.Parking && r.IsWholeDayRequest) == true;
+			return parkingSelected && !wholeDayParkingBooked;
 		}
 	}
 
@@ -1061,9 +1061,9 @@ public partial class AdHocBookingRepository : ObservableObject
 		{
 			if (_currentAdHocRequests == null) return false;
 
-			var b1 = SelectedAdHocAvailableParking != null;
-			var b2 = _currentAdHocRequests.Any(r => r.RequestType == RequestType.Parking);
-			return b1 && !b2;
+			var parkingSelected = SelectedAdHocAvailableParking != null;
+			var parkingBooked = _currentAdHocRequests.Any(r => r.RequestType == RequestType.Parking);
+			return parkingSelected && !parkingBooked;
 		}
 	}
 
@@ -1134,8 +1134,8 @@ public partial class AdHocBookingRepository : ObservableObject
 		{
 			if (_currentAdHocRequests == null) return false;
 
-			var b2 = CurrentAdHocRequests.Any(r => r.RequestType == RequestType.Office || r.RequestType == RequestType.Remote);
-			return !b2;
+			var officeOrRemoteBooked = CurrentAdHocRequests.Any(r => r.RequestType == RequestType.Office || r.RequestType == RequestType.Remote);
+			return !officeOrRemoteBooked;
 
 		}
 	}
@@ -1391,17 +1391,15 @@ public partial class AdHocBookingRepository : ObservableObject
 	/// </summary>
 	private void removeNonRequestsItems()
 	{
-		var aux = CurrentAdHocRequests.Where(r => r.RequestType == RequestType.None).ToList();
+		var placeholders = CurrentAdHocRequests.Where(r => r.RequestType == RequestType.None).ToList();
 		var otherRequestsAvailable = CurrentAdHocRequests.Where(r => r.RequestType != RequestType.None).ToList();
-		if (aux.Count > 0 && otherRequestsAvailable.Count > 0)
+		if (placeholders.Count > 0 && otherRequestsAvailable.Count > 0)
 		{
-			foreach (var rem in aux)
+			foreach (var rem in placeholders)
 			{
 				try
 				{
-					var bf = CurrentAdHocRequests.Count;
 					CurrentAdHocRequests.Remove(rem);
-					var af = CurrentAdHocRequests.Count;
 				}
 				catch (Exception ex) { Console.WriteLine(ex); } // just swallow an exception
 			}
@@ -1624,14 +1622,14 @@ public partial class AdHocBookingRepository : ObservableObject
 	{
 		get
 		{
-			var b1 = _currentAdHocRequests != null;
-			var b2 = _currentAdHocRequests?.Any(r => r != null && r.RequestType != RequestType.None && r.State != AdHocRequestState.None) == true;
-			var b3 = _deletedItems.Any();
+			var listLoaded = _currentAdHocRequests != null;
+			var hasChangedRequest = _currentAdHocRequests?.Any(r => r != null && r.RequestType != RequestType.None && r.State != AdHocRequestState.None) == true;
+			var hasDeletedItems = _deletedItems.Any();
 			var areQueueEMpty = _adhocBrokerService.IsUpdateRequestsQueueEmpty;
-			var b4 = _currentAdHocRequests?.All(r => r.IsErrorTemp == false) == true;
+			var noTempErrors = _currentAdHocRequests?.All(r => r.IsErrorTemp == false) == true;
 			// Save needs a loaded list, at least one real changed item or a pending delete, an
 			// empty broker queue and no item with a temporary error such as an overlap.
-			var res = b1 && (b2 || b3) && areQueueEMpty && b4;
+			var res = listLoaded && (hasChangedRequest || hasDeletedItems) && areQueueEMpty && noTempErrors;
 			_canExecuteSaveAdHocChanges = res;
 			SaveAdHocChangesCommand.NotifyCanExecuteChanged(); // re-evaluate the :ICommand
 			return res;

@@ -34,7 +34,7 @@ namespace GarreRex.API.Services
         public async Task<RemoteTypeCollectionDto?> LoadRemoteWorkLocations()
         {
             RequestsAreLoading = true;
-            string service1 = "Share/getRemoteWorkLocationsExpr";
+            string path = "Share/getRemoteWorkLocationsExpr";
             // The date is the start of today plus one second, e.g. 00:00:01 today.
             InputDateDto RemoteDate = new InputDateDto()
             {
@@ -45,7 +45,7 @@ namespace GarreRex.API.Services
             // their localized titles would never be used.
             try
             {
-                var response = await _httpClient.Post<RemoteTypeCollectionDto>(service1, RemoteDate,
+                var response = await _httpClient.Post<RemoteTypeCollectionDto>(path, RemoteDate,
                     ApiType.BookingAPI);
 
                 RequestsAreLoading = false;

@@ -442,9 +442,9 @@ public partial class AppDataRepository : ObservableObject
         OnPropertyChanged(nameof(ApprovalRequests));
         // The name list is sorted and has duplicates removed, and the "all names" entry is put at
         // index 0. filterApprovalNames depends on that position.
-        var ppp = requests.OrderBy(r => r.UserName).Select(r => r.UserName).Distinct().ToList();
-        ppp.Insert(0, Localization.allNames);
-        ApprovalUserNames = ppp.ToObservableCollection();
+        var userNames = requests.OrderBy(r => r.UserName).Select(r => r.UserName).Distinct().ToList();
+        userNames.Insert(0, Localization.allNames);
+        ApprovalUserNames = userNames.ToObservableCollection();
         // The first value is set only while the filter is still null, so a name the user picked
         // stays in place after a reload.
         if (FilterForApprovalUserName == null && ApprovalUserNames != null && ApprovalUserNames.Count > 0)
@@ -578,9 +578,9 @@ public partial class AppDataRepository : ObservableObject
 
     public async Task<bool> ApproveOrRejectRequest_T(bool approve, DomainRequests.T.RemotesTWithUserInfo req)
     {
-        DomainRequests.T.RequestSimpleInputDto[] rr = new[] { new DomainRequests.T.RequestSimpleInputDto() { Id = req.Id } };
-        var result = await _approvalService.ApproveOrRejectRequest_T(approve, rr);
-        if (result) update(rr, approve);
+        DomainRequests.T.RequestSimpleInputDto[] requests = new[] { new DomainRequests.T.RequestSimpleInputDto() { Id = req.Id } };
+        var result = await _approvalService.ApproveOrRejectRequest_T(approve, requests);
+        if (result) update(requests, approve);
         return result;
     }
 
@@ -646,8 +646,7 @@ public partial class AppDataRepository : ObservableObject
         // leaves them null and nothing is approved.
         if (_globalUserSettings == null)
             await LoadGlobalUserSettings();
-        var globalSetting = _globalUserSettings;
-        if (globalSetting?.ApproveInPast != true) return;
+        if (_globalUserSettings?.ApproveInPast != true) return;
 
         bool res = await _approvalService.ApprovedInPast();
 
@@ -927,7 +926,7 @@ public partial class AppDataRepository : ObservableObject
 
     public async Task<List<IRequestItem>> GetTodayRequest_new()
     {
-        bool UwasLoaded = false;
+        bool wasReloaded = false;
         List<IRequestItem>? req = null;
 
         // This check uses the today-and-tomorrow view. When it is empty, a full reload runs and
@@ -935,7 +934,7 @@ public partial class AppDataRepository : ObservableObject
         if (RequestsForNow.Count() == 0)
         {
             await loadRequestsForPeriod_refactor();
-            UwasLoaded = true;
+            wasReloaded = true;
         }
 
         if (_requestItems != null)
@@ -945,16 +944,16 @@ public partial class AppDataRepository : ObservableObject
 
         // req is null only when _requestItems is null. The fallback covers 01:00 to 23:59:59 today
         // and does not store its result.
-        if (req == null && UwasLoaded == false)
+        if (req == null && wasReloaded == false)
         {
-            var ep = DateTime.Today.AddHours(1);
-            var sp = DateTime.Today.AddDays(1).AddSeconds(-1);
-            var nn = await loadRequestsForPeriod_refactor(ep, sp);
-            if (nn == null)
+            var from = DateTime.Today.AddHours(1);
+            var to = DateTime.Today.AddDays(1).AddSeconds(-1);
+            var todayRequests = await loadRequestsForPeriod_refactor(from, to);
+            if (todayRequests == null)
             {
                 return null;
             }
-            return nn;
+            return todayRequests;
         }
         return req;
     }
@@ -986,7 +985,7 @@ public partial class AppDataRepository : ObservableObject
             To = DateTime.Today.AddDays(loadDays + 1).AddSeconds(-1)
         };
 
-        OnPropertyChanged(nameof(RequestsAreLoaded));
+        OnPropertyChanged(nameof(BookingsAreLoading));
 
         // No reload is started while the booking service reports a load already running, and no
         // error is given in that case.
@@ -994,7 +993,7 @@ public partial class AppDataRepository : ObservableObject
         {
             if (WhereISitInput.From != null && WhereISitInput.To != null)
             {
-                OnPropertyChanged(nameof(RequestsAreLoaded));
+                OnPropertyChanged(nameof(BookingsAreLoading));
 
                 AreRequestsLoading = true;
                 _requestItems = await loadRequestsForPeriod_refactor(WhereISitInput.From.Value, WhereISitInput.To.Value);
@@ -1003,7 +1002,7 @@ public partial class AppDataRepository : ObservableObject
                 _ = Task.Run(() =>
                 {
                     OnPropertyChanged(nameof(RequestItems));
-                    OnPropertyChanged(nameof(RequestsAreLoaded));
+                    OnPropertyChanged(nameof(BookingsAreLoading));
                     OnPropertyChanged(nameof(RequestsForNow));
 
                     AreRequestsLoading = false;
@@ -1121,7 +1120,7 @@ public partial class AppDataRepository : ObservableObject
             // row, so every day returned by the service shows up.
             if (i == 0)
             {
-                var reqHoliday = ((API.DataModels.Requests.T.RequestLoadPropertiesDto)day).ToHolidaysEvent<DomainRequests.App.RequestItem>(false);
+                var reqHoliday = day.ToHolidaysEvent<DomainRequests.App.RequestItem>(false);
                 reqHoliday.GroupingDay = groupingDay;
                 ret.Add(reqHoliday);
             }
@@ -1145,8 +1144,7 @@ public partial class AppDataRepository : ObservableObject
 
     public async Task<RequestLoadPropertiesDto> CheckInT(SimpleAdhocDto req)
     {
-        var loadedReq = await _checkinService.CheckInT(req);
-        return loadedReq;
+        return await _checkinService.CheckInT(req);
     }
 
 
@@ -1213,10 +1211,9 @@ public partial class AppDataRepository : ObservableObject
     #endregion User_info
 
     /// <summary>
-    /// Despite its name, this returns the service's "loading" flag, so it is true while a load is
-    /// running.
+    /// The booking service's "loading" flag, so it is true while a load is running.
     /// </summary>
-    public bool RequestsAreLoaded => _bookingService.RequestsAreLoading;
+    public bool BookingsAreLoading => _bookingService.RequestsAreLoading;
     public bool AreRequestsLoading { get => _areRequestsLoading; set { _areRequestsLoading = value; OnPropertyChanged(nameof(AreRequestsLoading)); } }
     private bool _areRequestsLoading;
     public event Action ForceInvalidateUI;

@@ -167,9 +167,7 @@ namespace GarreRex.API.Services
             try
             {
                 var url = $"ApprovalT/approvedInPast?approvalCategoryId={ApprovalCategories.APPROVAL_CATEGORY_REMOTE_WORK}";
-                var result = await _httpClient.Post<bool>(url, null, ApiType.BookingAPI);
-
-                return result;
+                return await _httpClient.Post<bool>(url, null, ApiType.BookingAPI);
             }
             catch (BusinessLayerException ex)
             {

@@ -33,7 +33,7 @@ namespace GarreRex.API.Services
             var ret = new List<RequestLoadPropertiesDto>();
             RequestsAreLoading = true;
 
-            var request = "scheduler_T/loadExistingRequests";
+            var requestPath = "scheduler_T/loadExistingRequests";
             var inputTimePeriod = new InputTimePeriodDto
             {
                 DateFrom = from,
@@ -41,7 +41,7 @@ namespace GarreRex.API.Services
             };
             try
             {
-                var loadedRequests = await _httpClient.Post<RequestLoadPropertiesDto[]>(request, inputTimePeriod, ApiType.BookingAPI);
+                var loadedRequests = await _httpClient.Post<RequestLoadPropertiesDto[]>(requestPath, inputTimePeriod, ApiType.BookingAPI);
                 // The flag is cleared before the null check so a null response still ends loading.
                 RequestsAreLoading = false;
                 if (loadedRequests != null)
@@ -162,7 +162,7 @@ namespace GarreRex.API.Services
             var ret = new List<RequestLoadPropertiesDto>();
             RequestsAreLoading = true;
 
-            var request = "Home/findTColleague";
+            var requestPath = "Home/findTColleague";
             var loadFindColleague = new InputFindColleagueLoadTDto
             {
                 Date = date,
@@ -170,7 +170,7 @@ namespace GarreRex.API.Services
             };
             try
             {
-                var loadedRequests = await _httpClient.Post<RequestLoadPropertiesDto[]>(request, loadFindColleague, ApiType.BookingAPI);
+                var loadedRequests = await _httpClient.Post<RequestLoadPropertiesDto[]>(requestPath, loadFindColleague, ApiType.BookingAPI);
                 RequestsAreLoading = false;
                 if (loadedRequests != null)
                 {

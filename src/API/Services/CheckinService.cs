@@ -28,14 +28,14 @@ namespace GarreRex.API.Services
         {
             RequestsAreLoading = true;
 
-            var request = "Mobile/checkin";
+            var requestPath = "Mobile/checkin";
             // The caller's object is changed in place: both dates are converted to UTC before
             // sending and stay converted after the call.
             req.DateFrom = req.DateFrom.AsUtc();
             req.DateTo = req.DateTo.AsUtc();
             try
             {
-                var loadedRequests = await _httpClient.Post<RequestLoadPropertiesDto>(request, req, ApiType.BookingAPI);
+                var loadedRequests = await _httpClient.Post<RequestLoadPropertiesDto>(requestPath, req, ApiType.BookingAPI);
                 RequestsAreLoading = false;
 
                 // May be null if the server returns nothing; null is also returned after each

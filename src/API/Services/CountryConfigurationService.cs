@@ -38,9 +38,9 @@ public class CountryConfigurationService : ICountryConfigurationService
         var apiUrl = "Share/getCountryByIdAPI?countryId=" + countryId;
         try
         {
-            var currentPlaceType = await _httpClient.Get<CountryInfoDto>(apiUrl, ApiType.BookingAPI);
+            var countryInfo = await _httpClient.Get<CountryInfoDto>(apiUrl, ApiType.BookingAPI);
             RequestsAreLoading = false;
-            return currentPlaceType;
+            return countryInfo;
         }
         catch (BusinessLayerException exception)
         {

@@ -275,8 +275,8 @@ public partial class FindColleaguesRepository(IAuthenticationService authService
             try
             {
                 ColleaguesLoading = true;
-                var mySelf = await graphService.SearchColleaguesAroundMe();
-                Colleagues = mySelf.Select(r =>
+                var colleaguesAroundMe = await graphService.SearchColleaguesAroundMe();
+                Colleagues = colleaguesAroundMe.Select(r =>
                     new UserAppInfoItem(r, avatarRepository
                         .GetProfilePicture(r.Mail))).ToList();
                 ColleaguesLoading = false;
@@ -293,8 +293,8 @@ public partial class FindColleaguesRepository(IAuthenticationService authService
             try
             {
                 ColleaguesLoading = true;
-                var rr = await graphService.SearchUsers(searchedString);
-                Colleagues = rr.Select(r =>
+                var foundUsers = await graphService.SearchUsers(searchedString);
+                Colleagues = foundUsers.Select(r =>
                     new UserAppInfoItem(r, avatarRepository
                         .GetProfilePicture(r.Mail))).ToList();
                 ColleaguesLoading = false;

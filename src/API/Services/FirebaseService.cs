@@ -59,8 +59,7 @@ public class FirebaseService
     {
         // Checks that messaging is usable before a token is requested.
         await CrossFirebaseCloudMessaging.Current.CheckIfValidAsync();
-        var token = await CrossFirebaseCloudMessaging.Current.GetTokenAsync();
-        Token = token;
+        Token = await CrossFirebaseCloudMessaging.Current.GetTokenAsync();
         if (Token != String.Empty)
             _loggRepo.LogInfo("Firebase token gained successfully");
         else

@@ -45,8 +45,7 @@ public class MsGraphService : IMsGraphService
         try
         {
             var photo = _graphServiceClient.Users[userEmail].Photos["48x48"];
-            var photoStream = await photo.Content.GetAsync();
-            return photoStream;
+            return await photo.Content.GetAsync();
         }
         catch (ODataError ex)
         {
