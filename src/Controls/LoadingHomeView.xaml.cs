@@ -5,7 +5,7 @@ namespace GarreRex.Controls;
 public partial class LoadingHomeView : ContentView
 {
 	private string _today = "today";
-	private string _yesterday = "yesterday";
+	private string _tomorrow = "yesterday";
 
 	public LoadingHomeView()
 	{
@@ -22,13 +22,13 @@ public partial class LoadingHomeView : ContentView
 		}
 	}
 
-	public string Yesterday
+	public string Tomorrow
 	{
-		get => _yesterday;
+		get => _tomorrow;
 		set
 		{
-			_yesterday = value;
-			OnPropertyChanged(nameof(Yesterday));
+			_tomorrow = value;
+			OnPropertyChanged(nameof(Tomorrow));
 		}
 	}
 
@@ -39,7 +39,7 @@ public partial class LoadingHomeView : ContentView
 	{
 		Today = DateTime.Today.ToString("ddd d.MMMM yyyy");
 
-		// The day after today goes into Yesterday, the property the second header binds to.
-		Yesterday = DateTime.Today.AddDays(1).ToString("ddd d.MMMM yyyy");
+		// The day after today goes into Tomorrow, the property the second header binds to.
+		Tomorrow = DateTime.Today.AddDays(1).ToString("ddd d.MMMM yyyy");
 	}
 }

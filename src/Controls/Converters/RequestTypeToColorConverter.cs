@@ -25,24 +25,24 @@ namespace GarreRex.Controls.Converters
                 case RequestType.Office:
                     // A resource found under the key but not a Color yields null rather than the
                     // fixed fallback.
-                    if (Microsoft.Maui.Controls.Application.Current.Resources.TryGetValue("OfficeBookingRequestBackground", out var OBrs1))
+                    if (Microsoft.Maui.Controls.Application.Current.Resources.TryGetValue("OfficeBookingRequestBackground", out var officeResource))
                     {
 
-                        return OBrs1 as Microsoft.Maui.Graphics.Color;
+                        return officeResource as Microsoft.Maui.Graphics.Color;
                     }
                     return Color.FromArgb("#bb5e20");
                 case RequestType.Remote:
-                    if (Microsoft.Maui.Controls.Application.Current.Resources.TryGetValue("HORequestBackground", out var HORs1))
+                    if (Microsoft.Maui.Controls.Application.Current.Resources.TryGetValue("HORequestBackground", out var remoteResource))
                     {
 
-                        return HORs1 as Microsoft.Maui.Graphics.Color;
+                        return remoteResource as Microsoft.Maui.Graphics.Color;
                     }
                     return Color.FromArgb("#75c756");
                 case RequestType.Parking:
-                    if (Microsoft.Maui.Controls.Application.Current.Resources.TryGetValue("ParkingRequestBackground", out var PRs1))
+                    if (Microsoft.Maui.Controls.Application.Current.Resources.TryGetValue("ParkingRequestBackground", out var parkingResource))
                     {
 
-                        return PRs1 as Microsoft.Maui.Graphics.Color;
+                        return parkingResource as Microsoft.Maui.Graphics.Color;
                     }
                     return Color.FromArgb("#03a9f4");
                 // Unlisted request kinds get gray, the same as invalid input.

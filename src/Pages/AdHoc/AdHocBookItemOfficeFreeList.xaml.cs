@@ -32,15 +32,15 @@ public partial class AdHocBookItemOfficeFreeList : ContentView
 	{
 		if (e?.AddedItems?.FirstOrDefault() is not IPlace place) return;
 
-		var place2ScrollTo = ((AdHocBookingRepository)BindingContext).AdHocAvailableOffices.IndexOf(place);
+		var index = ((AdHocBookingRepository)BindingContext).AdHocAvailableOffices.IndexOf(place);
 			
 		// IndexOf gives -1 when the selected place is not in AdHocAvailableOffices; scrolling is
 		// skipped then.
-		if (place2ScrollTo < 0) return;
+		if (index < 0) return;
 			
 		// ScrollTo takes an item handle, not a source index, because grouping by ZoneName reorders
 		// rows.
-		var placeItemHandle = AdHocAvailOffices.GetItemHandle(place2ScrollTo);
+		var placeItemHandle = AdHocAvailOffices.GetItemHandle(index);
 		AdHocAvailOffices.ScrollTo(placeItemHandle);
 	}
 }

@@ -23,9 +23,7 @@ public partial class AdHocBookItemParkingFreeList
 
 	private void AdHocAvailParkings_SelectionChanged(object? sender, DevExpress.Maui.CollectionView.CollectionViewSelectionChangedEventArgs e)
 	{
-		var selectedReservation = e?.AddedItems?.FirstOrDefault();
-
-		if (selectedReservation is not API.DataModels.Places.App.Interfaces.IPlace parking)
+		if (e?.AddedItems?.FirstOrDefault() is not API.DataModels.Places.App.Interfaces.IPlace parking)
 			return;
 
 		// GetItemHandle takes a source index, so a place missing from AdHocAvailableParkingPlaces

@@ -54,10 +54,10 @@ public partial class AdhocBookingPage_BottomPart : ContentView
     public void HideParking()
     {
         // タブビューの中にParkingタブがあったら消す。
-        var remoteItem = TypeTabView.Items.FirstOrDefault(r => r.HeaderText == GarreRex.Resources.localization.parking);
-        if(remoteItem != null)
+        var parkingItem = TypeTabView.Items.FirstOrDefault(r => r.HeaderText == GarreRex.Resources.localization.parking);
+        if(parkingItem != null)
         {
-            TypeTabView.Items.Remove(remoteItem);
+            TypeTabView.Items.Remove(parkingItem);
         }
     }
 }

@@ -34,7 +34,7 @@ public partial class ColleaguesLocationPage : OrientedContentPage
         {
             MainThread.InvokeOnMainThreadAsync(() =>
             {
-                AdHocBottomSheet.Close();                    
+                DateBottomSheet.Close();                    
             });
         };
     }
@@ -49,7 +49,7 @@ public partial class ColleaguesLocationPage : OrientedContentPage
         get
         {
             return new Command(
-                () => { AdHocBottomSheet.State = BottomSheetState.HalfExpanded; });
+                () => { DateBottomSheet.State = BottomSheetState.HalfExpanded; });
         }
     }
 
