@@ -49,8 +49,7 @@ public static class AdHocRequestExtensions
         // so the day still shows a row.
         if(ret.Count == 0)
         {
-            var e = request.ToHolidaysEvent<AdHocRequestDo>(colleague);
-            ret.Add(e);
+            ret.Add(request.ToHolidaysEvent<AdHocRequestDo>(colleague));
 
         }
 
@@ -135,7 +134,7 @@ public static class AdHocRequestExtensions
     {
         // Dispatch is on the runtime type. Office and parking bookings look up place addresses,
         // while remote work looks up remote locations.
-        var ret = book switch
+        return book switch
         {
             BookingRequestDto booking => booking.ToAdHocRequestDo(addresses),
             RemotesDto remote => remote.ToAdHocRequestDo(remoteLocations),
@@ -146,8 +145,6 @@ public static class AdHocRequestExtensions
             _ => null
 
         };
-
-        return ret;
 
 
     }
@@ -250,11 +247,11 @@ public static class AdHocRequestExtensions
     private static IEnumerable<IRequestDto> getBookings(RequestLoadPropertiesDto request)
     {
         // A null collection counts as empty, so a day with only one kind of booking still works.
-        var books1 = request.OfficePlannings ?? new IRequestDto[] { };
-        var books2 = request.RemotesWorks ?? new IRequestDto[] { };
-        var books3 = request.EmployeeParkings ?? new IRequestDto[] { };
+        var offices = request.OfficePlannings ?? new IRequestDto[] { };
+        var remotes = request.RemotesWorks ?? new IRequestDto[] { };
+        var parkings = request.EmployeeParkings ?? new IRequestDto[] { };
 
-        return books1.Concat(books2).Concat(books3).ToList();
+        return offices.Concat(remotes).Concat(parkings).ToList();
     }
 
 
