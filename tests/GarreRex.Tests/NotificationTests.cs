@@ -3,12 +3,17 @@ using Xunit;
 
 namespace GarreRex.Tests;
 
-/// <summary>Job 13: the device token registered after sign-in; a tapped notification opens its page.</summary>
+/// <summary>Job 13: the device token registered by the start's sign-in; a tapped notification opens its page.</summary>
 public class NotificationTests(PhoneFixture fixture) : JobTest(fixture)
 {
 	[Fact]
-	public async Task TheServerHoldsTheDeviceTokenAndATappedNotificationOpensItsPage()
+	public async Task TheStartSavesTheDeviceTokenAndATappedNotificationOpensItsPage()
 	{
+		// The start's sign-in found Firebase registered (a later sign-in would save the device too).
+		await Run("go Settings");
+		var log = await On("tap", "Local Log");
+		await Run("back");
+		Assert.DoesNotContain("Firebase wasn't registered by extension", log);
 		var token = await CrossFirebaseCloudMessaging.Current.GetTokenAsync();
 		Assert.True(await ServerData.Locked(store =>
 			store.Devices.Any(d => d.DeviceToken == token && d.UserId == store.FindUser(PhoneFixture.Approver)!.Id)));

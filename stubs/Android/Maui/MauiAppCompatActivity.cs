@@ -1,8 +1,9 @@
 // Stand-in for MAUI's Android activity (Microsoft.Maui.MauiAppCompatActivity, only in MAUI's
-// Android build). OnCreate makes the app's Window, gives the application, window and every page a
-// handler whose MauiContext answers from the app's services (plus the animation manager and the
-// alert presenter), makes the page of the current ShellContent, then raises the registered
-// Android OnCreate lifecycle events. Open alerts are listed in Alerts until answered. A WebView's
+// Android build). OnCreate first raises the registered Android OnCreate lifecycle events, as
+// Android does inside the activity's base OnCreate, then makes the app's Window, gives the
+// application, window and every page a handler whose MauiContext answers from the app's services
+// (plus the animation manager and the alert presenter) and makes the page of the current
+// ShellContent. Open alerts are listed in Alerts until answered. A WebView's
 // URL is loaded as a browser would (with its cookies) and its Navigating/Navigated events raised;
 // Loaded tells the loaded page's title, or that loading failed and its status.
 using System.Net;
@@ -38,6 +39,10 @@ public class MauiAppCompatActivity : Activity
 	{
 		base.OnCreate(savedInstanceState);
 		var app = MauiApplication.Current;
+		var lifecycle = app.Services.GetService<ILifecycleEventService>();
+		foreach (var onCreate in lifecycle?.GetEventDelegates<AndroidLifecycle.OnCreate>(nameof(AndroidLifecycle.OnCreate)) ?? [])
+			onCreate(this, savedInstanceState);
+
 		mauiContext = new ActivityContext(new ActivityServices(app.Services, this));
 		var window = app.Application.CreateWindow(new ActivationState(mauiContext));
 		window.Handler = new PhoneHandler(mauiContext);
@@ -58,10 +63,6 @@ public class MauiAppCompatActivity : Activity
 		}
 		window.Created();
 		window.Activated();
-
-		var lifecycle = app.Services.GetService<ILifecycleEventService>();
-		foreach (var onCreate in lifecycle?.GetEventDelegates<AndroidLifecycle.OnCreate>(nameof(AndroidLifecycle.OnCreate)) ?? [])
-			onCreate(this, savedInstanceState);
 	}
 
 	void OnElementAdded(Element? element)
